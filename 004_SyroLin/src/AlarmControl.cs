@@ -1,0 +1,18 @@
+namespace SyroLin
+{
+    public class AlarmControl : NumericUpDownSel
+    {
+        protected override void UpdateEditText()
+        {
+            // Zero shows as n/a; every other value uses the normal numeric text.
+            if (Value == 0)
+            {
+                this.Text = "n/a";
+            }
+            else
+            {
+                base.UpdateEditText();
+            }
+        }
+    }
+}
