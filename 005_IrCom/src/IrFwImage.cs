@@ -191,9 +191,8 @@ namespace IrCom
         public override string ToString()
         {
             string dev = IdentifyResponse.IdString(Id);
-            // Unknown ids give "Unknown"; FirmwareRev already starts with "V", so the text shows
-            // "VV".
-            dev = string.IsNullOrEmpty(dev) ? "Unknown" : string.Format("{0} (V{1})", dev, FirmwareRev);
+            // Unknown ids give "Unknown". FirmwareRev already starts with "V".
+            dev = string.IsNullOrEmpty(dev) ? "Unknown" : string.Format("{0} ({1})", dev, FirmwareRev);
             return dev;
         }
     }

@@ -62,6 +62,17 @@ namespace IrCom.Commands.Response
             /// ATTACK 430 Instruments. Uses battery voltage for Battery Status
             /// </summary>
             SingleGasClip430,
+            /// <summary>
+            /// Ids named only by IrFwImage's third header layout; their values lie outside the
+            /// detector range.
+            /// </summary>
+            IrHssdIrina020 = 0x80,
+            IrHssdIrina005 = 0x81,
+            IrFlexMaster = 0x82,
+            /// <summary>
+            /// A firmware image whose header matched no known layout.
+            /// </summary>
+            NONE = 0xff,
         }
 
         public static string IdString(Ids id)
