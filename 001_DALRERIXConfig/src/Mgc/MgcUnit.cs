@@ -6,26 +6,8 @@ using SerializationSequencer.Attributes;
 
 namespace DALRERIX.Config.Mgc
 {
-    public class MgcUnit : ConfigBase, IUnit
+    public class MgcUnit : UnitBaseMgc, IUnit
     {
-        [Flags]
-        public enum UnitOptionsFlags : ushort
-        {
-            Safe = 0x0001,
-            BumpIrLock = 0x0002,
-            CalIrLock = 0x0004,
-            SelfTestLock = 0x0008,
-            MaintenanceNotification = 0x0010,
-            OffLock = 0x0020,
-            LelByVol = 0x0080,
-            MshaHwPresent = 0x0200,
-            HasCh4Segment = 0x0400,
-            CodeProtectEn = 0x0800,
-            SilentMode = 0x1000,
-            DebugEn = 0x2000,
-            DebugQuiet = 0x4000,
-            DebugLog = 0x8000
-        }
 
         public enum DebugLevels : byte
         {

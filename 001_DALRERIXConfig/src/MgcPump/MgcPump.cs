@@ -1,4 +1,5 @@
 using DALRERIX.Config.Interfaces;
+using DALRERIX.Config.Utils;
 
 namespace DALRERIX.Config.MgcPump
 {

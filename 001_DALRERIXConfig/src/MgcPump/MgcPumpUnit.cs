@@ -8,7 +8,7 @@ namespace DALRERIX.Config.MgcPump
     /// Every field below with a SerializationSequence number forms a fixed byte layout. The numbers
     /// set the order, so inserting or resizing a field moves every later field.
     /// </summary>
-    public class MgcPumpUnit : Interfaces.ConfigBase, Interfaces.IUnit, Interfaces.IConfig
+    public class MgcPumpUnit : Interfaces.UnitBaseMgc, Interfaces.IUnit, Interfaces.IConfig
     {
 
         //Helper Enumerations
@@ -22,32 +22,6 @@ namespace DALRERIX.Config.MgcPump
             Off
         }
 
-        /// <summary>
-        /// These are the configuration options associated with the unit device
-        /// </summary>
-        [Flags]
-        public enum UnitOptionsFlags : ushort
-        {
-            /// <summary>
-            /// These bits make up the 16-bit _UnitOptionsRaw word. Bits 0x0100 and 0x0200 have no
-            /// name here.
-            /// </summary>
-            Safe                    = 0x0001,
-            BumpIrLock              = 0x0002,
-            CalIrLock               = 0x0004,
-            SelfTestLock            = 0x0008,
-            MaintenanceNotification = 0x0010,
-            OffLock                 = 0x0020,
-            PumpTest                = 0x0040,
-            LelByVol                = 0x0080,
-
-            HasCh4Segment           = 0x0400,
-            CodeProtectEn           = 0x0800,
-            SilentMode              = 0x1000,   // SilentMode
-            DebugEn                 = 0x2000,
-            DebugQuiet              = 0x4000,
-            DebugLog                = 0x8000,
-        }
 
 
         /// <summary>

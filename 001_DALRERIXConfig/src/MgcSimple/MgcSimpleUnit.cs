@@ -12,29 +12,8 @@ namespace DALRERIX.Config.MgcSimple
     /// field order in the byte image, so any new field needs a fresh number, and renumbering moves
     /// every field after it.
     /// </summary>
-    public class MgcSimpleUnit : ConfigBase, IUnit
+    public class MgcSimpleUnit : UnitBaseMgc, IUnit
     {
-        /// <summary>
-        /// Bits 8 to 10 are not assigned. A raw value that has them set still casts through
-        /// UnitOptions, and ToString then prints the number instead of the flag names.
-        /// </summary>
-        [Flags]
-        public enum UnitOptionsFlags : ushort
-        {
-            Safe = 1 << 0,
-            BumpIrLock = 1 << 1,
-            CalIrLock = 1 << 2,
-            SelfTestLock = 1 << 3,
-            MaintenanceNotification = 1 << 4,
-            OffLock = 1 << 5,
-            LifeDisplay = 1 << 6,
-            LelByVol = 1 << 7,
-            CodeProtectEn = 1 << 11,
-            SilentMode = 1 << 12,
-            DebugEn = 1 << 13,
-            DebugQuiet = 1 << 14,
-            DebugLog = 1 << 15,
-        }
 
         public enum Languages : byte
         {
