@@ -385,12 +385,12 @@ namespace LogParser
             {
                 // The recovered raw log is also written next to the workbook as a .bin file with
                 // the same base name.
-                File.WriteAllBytes($"{Path.GetDirectoryName(excelFilename)}\\{Path.GetFileNameWithoutExtension(excelFilename)}.bin", logData);
+                File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(excelFilename), $"{Path.GetFileNameWithoutExtension(excelFilename)}.bin"), logData);
 
                 try
                 {
                     //Parse binary to excel while keeping original
-                    var tempExcelName = $"{Path.GetDirectoryName(excelFilename)}\\{Path.GetFileNameWithoutExtension(excelFilename)}_out.xlsx";
+                    var tempExcelName = Path.Combine(Path.GetDirectoryName(excelFilename), $"{Path.GetFileNameWithoutExtension(excelFilename)}_out.xlsx");
                     if (File.Exists(tempExcelName))
                     {
                         File.Delete(tempExcelName);
@@ -972,7 +972,7 @@ namespace LogParser
                     if (sensorRecord.CalibrationPassFail != CalibrationPassFail.NotCalibrated)
                     {
                         //Put a sigfig 1 digit 
-                        setNumber(logSheet, row, col, sensorRecord.Concentration.ToString(CultureInfo.InvariantCulture), 1);
+                        setNumber(logSheet, row, col, sensorRecord.Concentration.ToString(), 1);
                     }
 
                     setCalibrationPassFailText(logSheet, row, ++col, sensorRecord.CalibrationPassFail);

@@ -51,15 +51,15 @@ namespace LogParser.Domain
             //Displays Bump sensor as <Sensor Name>: <Reading> (<BumpStatus>)
             switch (SensorReadingStatus)
             {
-                case SensorReadingStatus.Normal:
+                case SensorReadingStatus.Ok:
                     // Only normal readings show a bump status; out-of-range or missing readings
                     // show the reading alone.
                     returnVal = string.Format("{0}: {1} ({2})", SensorName, Reading,
                                               EnumStrings.ToString(BumpStatus));
                     break;
-                case SensorReadingStatus.OverRange:
-                case SensorReadingStatus.UnderRange:
-                case SensorReadingStatus.Missing:
+                case SensorReadingStatus.Overload:
+                case SensorReadingStatus.NegativeOverload:
+                case SensorReadingStatus.Disabled:
                     returnVal = string.Format("{0}: {1}", SensorName, Reading);
                     break;
             }

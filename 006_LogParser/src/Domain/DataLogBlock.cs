@@ -147,6 +147,7 @@ namespace LogParser.Domain
                             else
                             {
                                 // We've successfully resynchronized
+                                resyncRecords.Add(record);
                                 dataLogRecords.AddRange(resyncRecords);
                                 foreach(IDataLogRecord resyncRecord in resyncRecords)
                                 {

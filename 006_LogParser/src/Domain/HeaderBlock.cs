@@ -6,8 +6,8 @@ namespace LogParser.Domain
     using System.Linq;
     using System.Text;
 
-    using LogParser.Exceptions;
-    using LogParser.Utilities;
+    using global::LogParser.Exceptions;
+    using global::LogParser.Utilities;
 
     /// <summary>
     ///     The header being block located at the top of the log file.
@@ -125,9 +125,9 @@ namespace LogParser.Domain
             }
 
             // Capture the information from the header lines.
-            var productName = headerLines[0].Equals("MGC Disposable") ||
-                headerLines[0].Equals("Multi Gas Clip Simple") ||
-                headerLines[0].Equals("Multi Gas Clip Simple+")
+            var productName = headerLines[0].Trim().Equals("MGC Disposable") ||
+                headerLines[0].Trim().Equals("Multi Gas Clip Simple") ||
+                headerLines[0].Trim().Equals("Multi Gas Clip Simple+")
                                   ? "MGC Simple"
                                   : headerLines[0];
             // All three listed legacy product names are folded into one display name, so later
@@ -212,7 +212,7 @@ namespace LogParser.Domain
         {
             // Works for both Windows and Linux; thus if this is being ran on a Linux server
             // it will still work.
-            var count = data.IndexOfArray(_newLine, startIndex: 0, count: 4);
+            var count = data.IndexOfArray(_newLine, startIndex: 0, matchNumber: 4);
             // IndexOfArray is asked for the fourth newline; -1 means fewer than four were found
             // within the data passed in.
             if (count == -1)

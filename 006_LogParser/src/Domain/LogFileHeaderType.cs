@@ -1,6 +1,6 @@
 namespace LogParser.Domain
 {
-    using LogParser.Interfaces;
+    using global::LogParser.Interfaces;
 
     /// <summary>
     ///     Little container class for holding information on a file header type.

@@ -272,7 +272,7 @@ namespace LogParser.Interfaces
 						configurationObject.ParseSensorReadings(readingData, configurationObject.ReadingDecimals);
 
 						configurationObject.ReadingLatched = (data[READING_STATUS_INDEX] & 0x4) != 0;
-						configurationObject.ReadingAlarmStatus.SetStatus((byte)((data[READING_STATUS_INDEX] & 0xF0) >> 4));
+						configurationObject.ReadingAlarmStatus = ReadingAlarmStatus.Parse((byte)((data[READING_STATUS_INDEX] & 0xF0) >> 4));
 
 						return configurationObject;
 				}

@@ -35,7 +35,7 @@ namespace LogParser.Utilities
 				/// </summary>
 				/// <param name="value">The reading.</param>
 				/// <returns>A <see cref="Boolean"/>.  True if disabled; false otherwise.</returns>
-				public static bool IsDisabled(double value)
+				public static bool IsDisabled(this double value)
 				{
 						// A decoded reading has been divided by 10 once per decimal (0 to 3), so
 						// every scale is checked. Disabled with 2 decimals reads -327.67, and a
@@ -61,7 +61,7 @@ namespace LogParser.Utilities
 				/// </summary>
 				/// <param name="value">The reading.</param>
 				/// <returns>A <see cref="Boolean"/>.  True if warming up; false otherwise.</returns>
-				public static bool IsWarmingUp(double value)
+				public static bool IsWarmingUp(this double value)
 				{
 						// Warming-up appears as -32766, -3276.6, -327.66 or -32.766, depending on
 						// the decimals.
@@ -86,7 +86,7 @@ namespace LogParser.Utilities
 				/// </summary>
 				/// <param name="value">The reading.</param>
 				/// <returns>A <see cref="Boolean"/> true if overload; false otherwise.</returns>
-				public static bool IsOverload(double value)
+				public static bool IsOverload(this double value)
 				{
 						// Overload appears as 32767, 3276.7, 327.67 or 32.767, depending on the
 						// decimals.
@@ -111,7 +111,7 @@ namespace LogParser.Utilities
 				/// </summary>
 				/// <param name="value">The reading.</param>
 				/// <returns>A <see cref="Boolean"/> true if negative overload; false otherwise.</returns>
-				public static bool IsNegativeOverload(double value)
+				public static bool IsNegativeOverload(this double value)
 				{
 						// Negative overload appears as -32768, -3276.8, -327.68 or -32.768,
 						// depending on the decimals.

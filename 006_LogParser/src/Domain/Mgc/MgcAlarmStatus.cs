@@ -1,6 +1,6 @@
 namespace LogParser.Domain.Mgc
 {
-    using LogParser.Interfaces;
+    using global::LogParser.Interfaces;
 
     /// <summary>
     ///     Container for <see cref="MgcAlarmStatusCode" /> and the <see cref="AlarmStatusBase.AlarmStatusCode" /> value.

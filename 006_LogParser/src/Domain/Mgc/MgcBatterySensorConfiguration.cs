@@ -3,7 +3,7 @@ namespace LogParser.Domain.Mgc
     using System;
     using System.Collections.Generic;
 
-    using LogParser.Interfaces;
+    using global::LogParser.Interfaces;
 
     /// <summary>
     /// Battery readings use a single volts value. Options are never parsed, and a fresh default
@@ -26,7 +26,7 @@ namespace LogParser.Domain.Mgc
         public MgcBatterySensorConfiguration()
             : base(5, "Battery", new MgcAlarmStatus(), false, false, true, string.Empty, string.Empty, string.Empty)
         {
-            Reading reading = new Reading(unitSensorIndex: 0, displayValue: "Volts", displayFormat: "0.000");
+            Reading reading = new Reading(index: 0, units: "Volts", numberFormat: "0.000");
             this.SetReadings(new List<IReading>(new IReading[] { reading }));
         }
 

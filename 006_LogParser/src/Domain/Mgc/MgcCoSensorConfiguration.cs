@@ -3,7 +3,7 @@ namespace LogParser.Domain.Mgc
     using System;
     using System.Collections.Generic;
 
-    using LogParser.Interfaces;
+    using global::LogParser.Interfaces;
 
     /// <summary>
     /// CO shares the 26-byte option and 7-byte reading layout with H2S, including the TWA/STEL
@@ -20,13 +20,13 @@ namespace LogParser.Domain.Mgc
         private const int READINGS_LENGTH = 7;
 
         public MgcCoSensorConfiguration()
-            : base(UnitSensorIndex: 2, SensorName: "CO", AlarmStatus: new MgcAlarmStatus(), IsCombustible: true
-                 , IsToxic: true, IsOxygen: false, DisplayUnits: "ppm", CalibrationUnits1: "mv"
-                 , CalibrationUnits2: "nA/ppm")
+            : base(configurationIndex: 2, sensorName: "CO", alarmStatus: new MgcAlarmStatus(), status: true
+                 , eventLog: true, restricted: false, concentrationUnits: "ppm", zeroUnits: "mv"
+                 , sensitivityUnits: "nA/ppm")
         {
-            // The newline in the label is for a two-line display; b0 0x00 is the flag byte this
-            // option tests.
-            FlagOption flagOption = new FlagOption("Sensor" + Environment.NewLine + "Disabled", b0: 0x00);
+            // The newline in the label is for a two-line display; 0x00 is the bit this option
+            // tests.
+            FlagOption flagOption = new FlagOption("Sensor" + Environment.NewLine + "Disabled", 0x00);
             this.SetFlagOptions(new List<IFlagOption>(new IFlagOption[1] { flagOption }));
             this.SetNumericOptions(NumericOption.GenerateStandardSensorNumericOptions());
             // TWA/STEL options are appended after the standard ones, so the option order, and the

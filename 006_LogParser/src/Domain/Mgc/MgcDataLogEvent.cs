@@ -1,6 +1,6 @@
 namespace LogParser.Domain.Mgc
 {
-    using LogParser.Interfaces;
+    using global::LogParser.Interfaces;
 
     /// <summary>
     /// A data log event for the MGC product. Only Error and FirmwareChanged events carry a data
@@ -160,9 +160,9 @@ namespace LogParser.Domain.Mgc
 
             // A unit-level bump test is named "Beeper Test"; other unit events carry no sensor
             // prefix, while sensor events are prefixed with the enum name.
-            string s = (this.SensorType == MgcSensorType.Unit && this.EventType == MgcEvents.BumpTesting)
+            string s = (this.SensorType == MgcSensorType.Device && this.EventType == MgcEvents.BumpTesting)
                            ? "Beeper Test"
-                           : ((this.SensorType == MgcSensorType.Unit) ? "" : this.SensorType.ToString() + " ") +
+                           : ((this.SensorType == MgcSensorType.Device) ? "" : this.SensorType.ToString() + " ") +
                              EventToString(this.EventType);
 
             string status = EnumStrings.ToString(this.EventStatus);

@@ -5,6 +5,7 @@ namespace LogParser.Domain.Mgc
     /// </summary>
     public enum MgcEvents
     {
+        Unknown = -1,
         Zeroing = 0,
         Spanning = 1,
         Aborting = 2,

@@ -3,7 +3,7 @@ namespace LogParser.Domain.Mgc
     using System;
     using System.Collections.Generic;
 
-    using LogParser.Interfaces;
+    using global::LogParser.Interfaces;
 
     /// <summary>
     /// H2S uses the same layout as CO: 26 option bytes including TWA/STEL, and 7 reading bytes with
@@ -21,19 +21,19 @@ namespace LogParser.Domain.Mgc
 
         public MgcH2SSensorConfiguration()
             : base(
-                UnitSensorIndex: 1, 
-                SensorName: "H2S", 
-                AlarmStatus: new MgcAlarmStatus(), 
-                IsCombustible: true, 
-                IsToxic: true, 
-                IsOxygen: false, 
-                DisplayUnits: "ppm", 
-                CalibrationUnits1: "mv", 
-                CalibrationUnits2: "nA/ppm")
+                configurationIndex: 1, 
+                sensorName: "H2S", 
+                alarmStatus: new MgcAlarmStatus(), 
+                status: true, 
+                eventLog: true, 
+                restricted: false, 
+                concentrationUnits: "ppm", 
+                zeroUnits: "mv", 
+                sensitivityUnits: "nA/ppm")
         {
-            // The disabled flag is the only flag option for this sensor; b0 0x00 is the flag byte
-            // it reads.
-            FlagOption flagOption = new FlagOption("Sensor" + Environment.NewLine + "Disabled", b0: 0x00);
+            // The disabled flag is the only flag option for this sensor; 0x00 is the bit it
+            // reads.
+            FlagOption flagOption = new FlagOption("Sensor" + Environment.NewLine + "Disabled", 0x00);
             this.SetFlagOptions(new List<IFlagOption>(new IFlagOption[1] { flagOption }));
             this.SetNumericOptions(NumericOption.GenerateStandardSensorNumericOptions());
             // Appended after the standard options; the 26-byte options length assumes both sets in

@@ -3,7 +3,7 @@ namespace LogParser.Domain.Mgc
     using System;
     using System.Collections.Generic;
 
-    using LogParser.Interfaces;
+    using global::LogParser.Interfaces;
 
     /// <summary>
     /// LEL has three flag options but no TWA/STEL numeric options, which gives 18 option bytes, and
@@ -20,15 +20,14 @@ namespace LogParser.Domain.Mgc
         private const int READINGS_LENGTH = 3;
 
         public MgcLelSensorConfiguration()
-            : base(UnitSensorIndex: 4, SensorName: "LEL", AlarmStatus: new MgcAlarmStatus(), IsCombustible: true
-                 , IsToxic: true, IsOxygen: false, DisplayUnits: "%LEL", CalibrationUnits1: "mv"
-                 , CalibrationUnits2: "uV/%CH4")
+            : base(configurationIndex: 4, sensorName: "LEL", alarmStatus: new MgcAlarmStatus(), status: true
+                 , eventLog: true, restricted: false, concentrationUnits: "%LEL", zeroUnits: "mv"
+                 , sensitivityUnits: "uV/%CH4")
         {
-            FlagOption flagOptionDisabled = new FlagOption("Sensor" + Environment.NewLine + "Disabled", b0: 0x00);
-            // The Digital flag sets displaySeparator, which sets it apart from the other two flags
-            // when they are shown.
-            FlagOption flagOptionDigital = new FlagOption("Digital", b0: 0x0F, displaySeparator: true);
-            FlagOption flagOptionMsha = new FlagOption("MSHA" + Environment.NewLine + "Mode", b0: 0x05);
+            FlagOption flagOptionDisabled = new FlagOption("Sensor" + Environment.NewLine + "Disabled", 0x00);
+            // The Digital flag is restricted, as in the pump and disposable LEL configurations.
+            FlagOption flagOptionDigital = new FlagOption("Digital", 0x0F, true);
+            FlagOption flagOptionMsha = new FlagOption("MSHA" + Environment.NewLine + "Mode", 0x05);
 
             // The list order is the order the flags are stored and displayed; keep it the same as
             // the construction order above.
@@ -37,7 +36,7 @@ namespace LogParser.Domain.Mgc
             this.SetNumericOptions(NumericOption.GenerateStandardSensorNumericOptions());
 
             // A single %LEL reading with one decimal place replaces the standard reading set.
-            Reading reading = new Reading(unitSensorIndex: 0, displayValue: "%LEL", displayFormat: "0.0");
+            Reading reading = new Reading(index: 0, units: "%LEL", numberFormat: "0.0");
 
             this.SetReadings(new List<IReading>(new IReading[] { reading }));
         }

@@ -3,7 +3,7 @@ namespace LogParser.Domain.Mgc
     using System;
     using System.Collections.Generic;
 
-    using LogParser.Interfaces;
+    using global::LogParser.Interfaces;
 
     /// <summary>
     /// O2 has only the disabled flag and the standard numeric options, which gives 18 option bytes,
@@ -24,16 +24,16 @@ namespace LogParser.Domain.Mgc
         /// calibration unit to show.
         /// </summary>
         public MgcO2SensorConfiguration()
-            : base(UnitSensorIndex: 3, SensorName: "O2", AlarmStatus: new MgcAlarmStatus(), IsCombustible: true
-                 , IsToxic: true, IsOxygen: false, DisplayUnits: "%O2", CalibrationUnits1: string.Empty
-                 , CalibrationUnits2: "uA/%02")
+            : base(configurationIndex: 3, sensorName: "O2", alarmStatus: new MgcAlarmStatus(), status: true
+                 , eventLog: true, restricted: false, concentrationUnits: "%O2", zeroUnits: string.Empty
+                 , sensitivityUnits: "uA/%02")
         {
-            FlagOption flagOption = new FlagOption("Sensor" + Environment.NewLine + "Disabled", b0: 0x00);
+            FlagOption flagOption = new FlagOption("Sensor" + Environment.NewLine + "Disabled", 0x00);
             this.SetFlagOptions(new List<IFlagOption>(new IFlagOption[1] { flagOption }));
             this.SetNumericOptions(NumericOption.GenerateStandardSensorNumericOptions());
 
             // A single %O2 reading with one decimal place replaces the standard reading set.
-            Reading reading = new Reading(unitSensorIndex: 0, displayValue: "%O2", displayFormat: "0.0");
+            Reading reading = new Reading(index: 0, units: "%O2", numberFormat: "0.0");
             this.SetReadings(new List<IReading>(new IReading[1] { reading }));
         }
 

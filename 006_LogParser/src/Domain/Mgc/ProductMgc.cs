@@ -1,7 +1,7 @@
 namespace LogParser.Domain.Mgc
 {
-    using LogParser.Domain;
-    using LogParser.Interfaces;
+    using global::LogParser.Domain;
+    using global::LogParser.Interfaces;
 
     public class ProductMgc : ProductBase
     {

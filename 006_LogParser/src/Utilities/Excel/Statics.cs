@@ -172,7 +172,7 @@ namespace LogParser.Utilities.Excel
             // plus a little extra width please.
             foreach (IRange column in usedRange.Columns)
             {
-                worksheet.Cells[1, column.Column + 1].ColumnWidth *= 1.15;
+                worksheet.Cells[1, column.Column].ColumnWidth *= 1.15;
             }
         }
 
