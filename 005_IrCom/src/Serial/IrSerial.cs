@@ -36,6 +36,11 @@ namespace IrCom.Serial
         /// before the port has actually closed.
         /// </summary>
         private bool portCloseSent;
+        /// <summary>
+        /// Taken while a chunk is read from the port and queued, from the event thread or from
+        /// PortAvailableBytes, so chunks keep their arrival order.
+        /// </summary>
+        private readonly object readLock = new object();
 
         private string PortName { get; set; }
 
@@ -147,7 +152,9 @@ namespace IrCom.Serial
                 // log4net is configured here, on the first port lookup, before any port logging
                 // happens.
                 XmlConfigurator.Configure();
-                PortName = GetIrPort();
+                // A port named by IRCOM_PORT is used as it is; otherwise WMI finds the dongle.
+                var configured = Environment.GetEnvironmentVariable("IRCOM_PORT");
+                PortName = string.IsNullOrEmpty(configured) ? GetIrPort() : configured;
             }
         }
 
@@ -200,8 +207,8 @@ namespace IrCom.Serial
         }
 
         /// <summary>
-        /// Runs on the serial port's event thread. It copies only the bytes that are available
-        /// right now.
+        /// Runs on the serial port's event thread, and from PortAvailableBytes. It copies only the
+        /// bytes that are available right now.
         /// </summary>
         private void SerialDataReceived(object sender, SerialDataReceivedEventArgs e)
         {
@@ -209,11 +216,15 @@ namespace IrCom.Serial
             {
                 try
                 {
-                    var port = (SerialPort)sender;
-                    var bytesToRead = port.BytesToRead;
-                    var array = new byte[bytesToRead];
-                    port.Read(array, 0, bytesToRead);
-                    queue.Enqueue(array);
+                    lock (readLock)
+                    {
+                        var port = (SerialPort)sender;
+                        var bytesToRead = port.BytesToRead;
+                        if (bytesToRead == 0) return;
+                        var array = new byte[bytesToRead];
+                        port.Read(array, 0, bytesToRead);
+                        queue.Enqueue(array);
+                    }
                 }
                 catch (Exception)
                 {
@@ -252,6 +263,8 @@ namespace IrCom.Serial
 
         private int PortAvailableBytes()
         {
+            // Mono never raises DataReceived, so the bytes that BytesToRead reports are taken here.
+            SerialDataReceived(serial, null);
             PortConvertReceivedBytesToLinearBytes();
             return buffer != null ? buffer.Length : 0;
         }
