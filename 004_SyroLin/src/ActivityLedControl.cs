@@ -1,3 +1,5 @@
+using DALRERIX.Controls;
+
 namespace SyroLin
 {
     class ActivityLedControl : NumericUpDownSel

@@ -302,7 +302,7 @@ namespace SyroLin
 
             var lognums = new List<PrepareLogDownloadCommand.LogType>
             {
-                PrepareLogDownloadCommand.LogType.Calibration
+                PrepareLogDownloadCommand.LogType.CalLog
             };
 
             // Only the calibration log is requested, so WriteBin can take it from Logs.Logs[0].

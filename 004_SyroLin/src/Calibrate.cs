@@ -193,14 +193,13 @@ namespace SyroLin
             if (sgc != null)
             {
                 var sgcGas = (SgcGas) detector.Gas[0];
-                // A single-sensor Sgc takes one of the four entries: O2 for Other, CO for
-                // DualConfig, H2S otherwise.
+                // A single-sensor Sgc takes one of the four entries: O2, CO, or H2S otherwise.
                 switch (_irWorker.irHost.Identity.SensorsPresent)
                 {
-                    case IdentifyResponse.SensorFlags.Other:
+                    case IdentifyResponse.SensorFlags.O2:
                         sgcGas.SpanGas = CalGas[2];
                         break;
-                    case IdentifyResponse.SensorFlags.DualConfig:
+                    case IdentifyResponse.SensorFlags.CO:
                         sgcGas.SpanGas = CalGas[1];
                         break;
                     default:

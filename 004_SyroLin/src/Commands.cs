@@ -198,25 +198,25 @@ namespace SyroLin
                     command = new VibratorOnCommand();
                     break;
                 case IrCommands.CalZero:
-                    command = new SensorControlCommand(SensorCommandType.ZeroCalibration);
+                    command = new SensorControlCommand(SensorCommandType.Zero);
                     break;
                 case IrCommands.CalSpan:
-                    command = new SensorControlCommand(SensorCommandType.SpanCalibration);
+                    command = new SensorControlCommand(SensorCommandType.Span);
                     break;
                 case IrCommands.Cal:
-                    command = new SensorControlCommand(SensorCommandType.FullCalibration);
+                    command = new SensorControlCommand(SensorCommandType.Calibrate);
                     break;
                 case IrCommands.CalAbort:
-                    command = new SensorControlCommand(SensorCommandType.AbortCalibration);
+                    command = new SensorControlCommand(SensorCommandType.Abort);
                     break;
                 case IrCommands.ClearPeaks:
-                    command = new SensorControlCommand(SensorCommandType.ClearPeakReadings);
+                    command = new SensorControlCommand(SensorCommandType.ClearPeaks);
                     break;
                 case IrCommands.BumpFail:
-                    command = new SensorControlCommand(SensorCommandType.SendBumpFailAlarm);
+                    command = new SensorControlCommand(SensorCommandType.BumpFailure);
                     break;
                 case IrCommands.BumpPass:
-                    command = new SensorControlCommand(SensorCommandType.SendBumpPassAlarm);
+                    command = new SensorControlCommand(SensorCommandType.BumpPass);
                     break;
                 case IrCommands.SetDateTime:
                     command = new SetDateTimeCommand(DateTime.Now);
@@ -316,11 +316,10 @@ namespace SyroLin
                 if (response is IdentifyResponse)
                 {
                     IdentifyResponse identResponse = (IdentifyResponse) response;
-                    // MgcPlus is shown as Mgc, and sensors present is printed as two hex digits,
-                    // e.g. 5 becomes "05".
+                    // Sensors present is printed as two hex digits, e.g. 5 becomes "05".
                     string info = String.Format("ID:\t{1}{0}H/W:\t{2}{0}F/W:\t{3}{0}Sensors:\t{4:X2}{0}Serial:\t{5}{0}",
                            Environment.NewLine,
-                           identResponse.Id == IdentifyResponse.Ids.MgcPlus ? IdentifyResponse.Ids.Mgc : identResponse.Id,
+                           identResponse.Id,
                            identResponse.HardwareRevision,
                            identResponse.FirmwareRevisionStr,
                            (uint) identResponse.SensorsPresent,
@@ -447,7 +446,7 @@ namespace SyroLin
             SetProgressText( "Establishing connection..." );
             // The device id is passed as Undefined and IrConnected does nothing, so connecting has
             // no effect on the form.
-            irBgWorker.RunWorkerAsync(new IrWorkerArg(jobs, IrCom.Commands.Response.IdentifyResponse.Ids.Undefined, IrConnected));
+            irBgWorker.RunWorkerAsync(new IrWorkerArg(jobs, IrHost.AnyClient, IrConnected));
         }
         private void IrConnected(IrWorkerArg arg)
         {

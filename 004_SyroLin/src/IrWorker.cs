@@ -15,6 +15,11 @@ namespace SyroLin
     /// </summary>
     public class IrWorker
     {
+        /// <summary>
+        /// Licence option bit that allows the power-down command (lOpt of SyroLinForm).
+        /// </summary>
+        public const int OPT_SHUTDOWN = 2;
+
         public IrHost irHost;
 
         public bool Active { get; private set; }
@@ -38,8 +43,8 @@ namespace SyroLin
         /// </summary>
         public static bool IsSgcFamilyId(IdentifyResponse.Ids id)
         {
-            if ((id == IdentifyResponse.Ids.Sgc) || (id == IdentifyResponse.Ids.Sgc2) || (id == IdentifyResponse.Ids.SgcX) ||
-                (id == IdentifyResponse.Ids.Sgc2X))
+            if ((id == IdentifyResponse.Ids.SingleGasClip) || (id == IdentifyResponse.Ids.ProtegeZm) || (id == IdentifyResponse.Ids.TestStationSingleGasClip) ||
+                (id == IdentifyResponse.Ids.TestStationProtegeZm))
             {
                 return true;
             }
@@ -49,7 +54,7 @@ namespace SyroLin
 
         public static bool IsMgcSimpleId(IdentifyResponse.Ids id)
         {
-            if (id == IdentifyResponse.Ids.Mgc)
+            if (id == IdentifyResponse.Ids.MultiGasClip)
             {
                 return true;
             }
@@ -62,7 +67,7 @@ namespace SyroLin
         /// </summary>
         public static bool IsMgcFamily(IdentifyResponse.Ids id)
         {
-            if (id == IdentifyResponse.Ids.Mgc || id == IdentifyResponse.Ids.Cge || id == IdentifyResponse.Ids.Cgr)
+            if (id == IdentifyResponse.Ids.MultiGasClip || id == IdentifyResponse.Ids.MultiGasClipPump || id == IdentifyResponse.Ids.MultiGasClipSimple)
             {
                 return true;
             }
@@ -201,7 +206,7 @@ namespace SyroLin
             worker.irHost.IrHostCommand(new SensorSelectCommand(15), 10, 100);
             try
             {
-                worker.irHost.IrHostCommand(new SensorControlCommand(SensorCommandType.ZeroCalibration), 10, 100);
+                worker.irHost.IrHostCommand(new SensorControlCommand(SensorCommandType.Zero), 10, 100);
             }
             catch (IrCom.IrException ex)
             {
@@ -209,7 +214,7 @@ namespace SyroLin
                 throw new IrCom.IrException("Zero Calibration FAIL");
             }
 
-            worker.irHost.IrHostCommand(new SensorControlCommand(SensorCommandType.GasCalibration), 10, 100);
+            worker.irHost.IrHostCommand(new SensorControlCommand(SensorCommandType.Span), 10, 100);
 
             // Indexed by sensor position 0..6, with slots of absent sensors left null. The array
             // is shared as UserResponse, so it fills in place while polling.
@@ -264,7 +269,7 @@ namespace SyroLin
                     try
                     {
                         worker.irHost.IrHostCommand(new SensorSelectCommand(15), 10, 100);
-                        worker.irHost.IrHostCommand(new SensorControlCommand(SensorCommandType.CancelCalibration), 10, 100);
+                        worker.irHost.IrHostCommand(new SensorControlCommand(SensorCommandType.Abort), 10, 100);
                     }
                     catch (IrCom.IrException ex)
                     {
@@ -325,7 +330,7 @@ namespace SyroLin
                     {
                         // Sgc and Sgc2 get the fixed value 172800u rather than the PC time; SgcX
                         // and Sgc2X take the DateTime branch.
-                        if (worker.Id == IdentifyResponse.Ids.Sgc || worker.Id == IdentifyResponse.Ids.Sgc2)
+                        if (worker.Id == IdentifyResponse.Ids.SingleGasClip || worker.Id == IdentifyResponse.Ids.ProtegeZm)
                         {
                             worker.irHost.IrHostCommand(new SetDateTimeCommand(172800u), 10, 100);
                         }

@@ -29,32 +29,32 @@ namespace SyroLin
                 {
                     return new List<IdentifyResponse.Ids>
                     { 
-                            IdentifyResponse.Ids.Sgc, 
-                            IdentifyResponse.Ids.Cge, 
-                            IdentifyResponse.Ids.Cgr,
-                            IdentifyResponse.Ids.Mgc, 
-                            IdentifyResponse.Ids.Sgc4,
-                            IdentifyResponse.Ids.Sgc2
+                            IdentifyResponse.Ids.SingleGasClip, 
+                            IdentifyResponse.Ids.MultiGasClipPump, 
+                            IdentifyResponse.Ids.MultiGasClipSimple,
+                            IdentifyResponse.Ids.MultiGasClip, 
+                            IdentifyResponse.Ids.SingleGasClip430,
+                            IdentifyResponse.Ids.ProtegeZm
                     };
                 }
                 else
                 {
                     return new List<IdentifyResponse.Ids>
                     { 
-                            IdentifyResponse.Ids.Sgc, 
-                            IdentifyResponse.Ids.Cge, 
-                            IdentifyResponse.Ids.Cgr,
-                            IdentifyResponse.Ids.Mgc, 
-                            IdentifyResponse.Ids.SgcX, 
-                            IdentifyResponse.Ids.Sgc2X, 
-                            IdentifyResponse.Ids.Sgc4,
-                            IdentifyResponse.Ids.Sgc2
+                            IdentifyResponse.Ids.SingleGasClip, 
+                            IdentifyResponse.Ids.MultiGasClipPump, 
+                            IdentifyResponse.Ids.MultiGasClipSimple,
+                            IdentifyResponse.Ids.MultiGasClip, 
+                            IdentifyResponse.Ids.TestStationSingleGasClip, 
+                            IdentifyResponse.Ids.TestStationProtegeZm, 
+                            IdentifyResponse.Ids.SingleGasClip430,
+                            IdentifyResponse.Ids.ProtegeZm
                     };
                 }
             }
         }
 
-        public IrWorkerArg(List<IrWorkerJob> jobs, IdentifyResponse.Ids client = IdentifyResponse.Ids.Unset, IrConnected connected = null)
+        public IrWorkerArg(List<IrWorkerJob> jobs, IdentifyResponse.Ids client = IrCom.IrHost.AnyClient, IrConnected connected = null)
         {
             // Null jobs become an empty list so DoWork can enumerate without a null check.
             this.Jobs = (jobs != null) ? jobs : new List<IrWorkerJob>();
@@ -64,7 +64,7 @@ namespace SyroLin
         public IrWorkerArg (List<IrWorkerJob> jobs, List<IdentifyResponse.Ids> clients, IrConnected connected = null)
         {
             this.Jobs = (jobs != null) ? jobs : new List<IrWorkerJob>();
-            this.Client = IdentifyResponse.Ids.Unset;
+            this.Client = IrCom.IrHost.AnyClient;
             this.Connected = connected;
             // A single model is stored as Client. Several leave Client Unset and go to Clients,
             // whose first entry is the model DoWork falls back to. An empty list is stored as

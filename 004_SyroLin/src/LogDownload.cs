@@ -330,7 +330,7 @@ namespace SyroLin
 				};
 			Transfer = new IrTransfer(_irWorker.irHost, mems);
 
-			var logType = new List<PrepareLogDownloadCommand.LogType> { PrepareLogDownloadCommand.LogType.Event };
+			var logType = new List<PrepareLogDownloadCommand.LogType> { PrepareLogDownloadCommand.LogType.EventLog };
 			Logs = new IrLogDownload(_irWorker.irHost, logType);
 
 			return new List<IrWorkerJob>
@@ -354,7 +354,7 @@ namespace SyroLin
 				};
 			Transfer = new IrTransfer(_irWorker.irHost, mems);
 
-			var logType = new List<PrepareLogDownloadCommand.LogType> { PrepareLogDownloadCommand.LogType.Event, PrepareLogDownloadCommand.LogType.PmHistory, PrepareLogDownloadCommand.LogType.StyHistory };
+			var logType = new List<PrepareLogDownloadCommand.LogType> { PrepareLogDownloadCommand.LogType.EventLog, PrepareLogDownloadCommand.LogType.BumpLog, PrepareLogDownloadCommand.LogType.CalLog };
 
 			var sel = 1;
 			// The combo box is read through Invoke so the read happens on the UI thread. Index 0
@@ -362,11 +362,11 @@ namespace SyroLin
 			Invoke((Action)(() => { sel = logSelection.SelectedIndex; }));
 
 			if (sel == 1)        // Events + Datalog part
-				logType.Add(PrepareLogDownloadCommand.LogType.DataLogMgc);
+				logType.Add(PrepareLogDownloadCommand.LogType.FixedSizeLog);
 			else if (sel == 2)   // Events + Full Datalog
-				logType.Add(PrepareLogDownloadCommand.LogType.DataLogSpecial);
+				logType.Add(PrepareLogDownloadCommand.LogType.LastLog);
 			else if (sel == 3)   // Full Datalog only
-				logType.Add(PrepareLogDownloadCommand.LogType.DataLogAll);
+				logType.Add(PrepareLogDownloadCommand.LogType.FullLog);
 
 
 			Logs = new IrLogDownload(_irWorker.irHost, logType);
@@ -623,9 +623,9 @@ namespace SyroLin
 		private char LogTypeCode(PrepareLogDownloadCommand.LogType logType)
 		{
 			// Every data log variant maps to 'D', as does any other type.
-			return logType == PrepareLogDownloadCommand.LogType.Event ? 'E' :
-				logType == PrepareLogDownloadCommand.LogType.PmHistory ? 'B' :
-				logType == PrepareLogDownloadCommand.LogType.StyHistory ? 'C' :
+			return logType == PrepareLogDownloadCommand.LogType.EventLog ? 'E' :
+				logType == PrepareLogDownloadCommand.LogType.BumpLog ? 'B' :
+				logType == PrepareLogDownloadCommand.LogType.CalLog ? 'C' :
 				'D';
 		}
 		private byte[] LogComposeBlockHeader(char blockCode)
@@ -650,7 +650,7 @@ namespace SyroLin
 			// and the .bin file is kept.
 			if (!result.IsExcelWorkbookCreated)
 				throw new Exception("Excel conversion error");
-			if (result.Results.Any(parseResult => parseResult.Result == ParseResult.Fail))
+			if (result.Results.Any(parseResult => parseResult.Result == ParseResult.Error))
 				throw new Exception("Excel conversion error");
 
 			// The .bin file is removed only once the .xlsx exists; a failed delete leaves it in

@@ -13,7 +13,6 @@ using DALRERIX.Config.Sgc;
 using DALRERIX.Config.Utils;
 using DALRERIX.Controls;
 using DALRERIX.Controls.About;
-using DALRERIX.Controls.Log;
 using DALRERIX.Utilities;
 using SyroLin.Properties;
 using IrCom.Commands.Response;
@@ -25,10 +24,10 @@ namespace SyroLin
 		private void ProductSelect(IdentifyResponse.Ids id)
         {
             // map the classic units onto SGC
-            if (id == IdentifyResponse.Ids.CLASSIC || id == IdentifyResponse.Ids.CLASSIC_HC)
-				id = IdentifyResponse.Ids.SGC;
+            if (id == IdentifyResponse.Ids.SingleGasClip || id == IdentifyResponse.Ids.TestStationSingleGasClip)
+				id = IdentifyResponse.Ids.SingleGasClip;
 
-            bool isSgc = id == IdentifyResponse.Ids.SGC;
+            bool isSgc = id == IdentifyResponse.Ids.SingleGasClip;
 
             // gas names
             basicGasLabelH2s.Visible = basicGasLabelCo.Visible = basicGasLabelO2.Visible = basicGasLabelLel.Visible = !isSgc;
@@ -64,7 +63,7 @@ namespace SyroLin
 
             switch (id)
             {
-                case IdentifyResponse.Ids.SGC:
+                case IdentifyResponse.Ids.SingleGasClip:
                     lifeRemainPanel.Visible = true;
                     batteryRemainPanel.Visible = false;
                     productSplitButton.Text = "SGC";
@@ -72,10 +71,9 @@ namespace SyroLin
                     mshaMode.Visible = false;
                     break;
 
-                case IdentifyResponse.Ids.MGC_PORTABLE:
-                case IdentifyResponse.Ids.MGC:
+                case IdentifyResponse.Ids.MultiGasClip:
                 default:
-					id = IdentifyResponse.Ids.MGC;
+					id = IdentifyResponse.Ids.MultiGasClip;
                     languageComboBox.DataSource = Enum.GetValues(typeof(MgcUnit.Languages));
                     offLock.Enabled = offLock.Visible = true;
                     mshaMode.Visible = true;
@@ -96,7 +94,7 @@ namespace SyroLin
                     calIntervalO2.Maximum = 365;
                     break;
 
-				case IdentifyResponse.Ids.MGC_LP:
+				case IdentifyResponse.Ids.MultiGasClipPump:
 					languageComboBox.DataSource = Enum.GetValues(typeof(MgcPumpUnit.Languages));
 					offLock.Enabled = offLock.Visible = false;
 					mshaMode.Visible = false;
@@ -116,7 +114,7 @@ namespace SyroLin
                     calIntervalO2.Maximum = 365;
                     break;
 
-				case IdentifyResponse.Ids.MGC_SIMPLE:
+				case IdentifyResponse.Ids.MultiGasClipSimple:
                     languageComboBox.DataSource = Enum.GetValues(typeof(MgcSimpleUnit.Languages));
 					offLock.Enabled = offLock.Visible = true;
 					mshaMode.Visible = false;
@@ -143,7 +141,7 @@ namespace SyroLin
             }
 			// The switch may have rewritten id (unknown ids fall through to MGC), so isSgc is
 			// recomputed from the final value.
-			isSgc = id == IdentifyResponse.Ids.SGC;
+			isSgc = id == IdentifyResponse.Ids.SingleGasClip;
 
 			// allow configuring the activity LED
 			activiyLedLabel.Visible = activiyLedLabel.Enabled = !isSgc;
@@ -166,7 +164,7 @@ namespace SyroLin
             }
 
             // sleep only on SGC and if the unit is enabled (hibernate flag set)
-            hibernateButton.Enabled = hibernateToolStrip.Enabled = isSgc && (((_detector is Sgc) && (((SgcUnit)_detector.Unit).Hibernate & 128) == 128));
+            hibernateButton.Enabled = hibernateToolStrip.Enabled = isSgc && (((_detector is Sgc) && (int)((SgcUnit)_detector.Unit).Hibernate == 0x80));
 
             // This must run after _detector is set, because the ranges depend on the SGC sensor
             // type stored in Gas[0].
@@ -178,21 +176,21 @@ namespace SyroLin
 
         private void ResetSensorRanges()
         {
-            const int NORMAL = 0, FLAMMABLE = 1, CATALYTIC = 2;
+            const int NORMAL = 0, CO = 1, O2 = 2;
             int sensorType = NORMAL;
             if (_detector is Sgc)
             {
-                if (((SgcGas)_detector.Gas[0]).SensorType == SgcGas.GasTypes.CATALYTIC)
-                    sensorType = CATALYTIC;
-                if (((SgcGas)_detector.Gas[0]).SensorType == SgcGas.GasTypes.FLAMMABLE)
-                    sensorType = FLAMMABLE;
+                if (((SgcGas)_detector.Gas[0]).SensorType == SgcGas.GasTypes.O2)
+                    sensorType = O2;
+                if (((SgcGas)_detector.Gas[0]).SensorType == SgcGas.GasTypes.CO)
+                    sensorType = CO;
             }
 
-            // Flammable allows 0..300 in whole steps. Normal (toxic and every non-SGC model)
-            // allows 0..100, and catalytic allows 0..30, both in 0.1 steps.
-            lowAlarmH2s.Maximum = highAlarmH2s.Maximum = calGasH2s.Maximum = sensorType==FLAMMABLE ? 300 : sensorType==NORMAL ? 100: 30;
-            lowAlarmH2s.Increment = highAlarmH2s.Increment = calGasH2s.Increment = sensorType==FLAMMABLE ? 1 : (decimal)0.1;
-            lowAlarmH2s.DecimalPlaces = highAlarmH2s.DecimalPlaces = calGasH2s.DecimalPlaces = sensorType==FLAMMABLE ? 0 : 1;
+            // CO allows 0..300 in whole steps. Normal (H2S and every non-SGC model) allows
+            // 0..100, and O2 allows 0..30, both in 0.1 steps.
+            lowAlarmH2s.Maximum = highAlarmH2s.Maximum = calGasH2s.Maximum = sensorType==CO ? 300 : sensorType==NORMAL ? 100: 30;
+            lowAlarmH2s.Increment = highAlarmH2s.Increment = calGasH2s.Increment = sensorType==CO ? 1 : (decimal)0.1;
+            lowAlarmH2s.DecimalPlaces = highAlarmH2s.DecimalPlaces = calGasH2s.DecimalPlaces = sensorType==CO ? 0 : 1;
         }
 
         public bool PreFilterMessage(ref Message m)
@@ -629,28 +627,28 @@ namespace SyroLin
         // select the SGC
         private void ProductClickSgc(object sender, EventArgs e)
         {
-            ProductSelect(IdentifyResponse.Ids.SGC);
+            ProductSelect(IdentifyResponse.Ids.SingleGasClip);
             FactoryModeUpdate();
         }
 
         // select the MGC
         private void ProductClickMgc(object sender, EventArgs e)
         {
-            ProductSelect(IdentifyResponse.Ids.MGC);
+            ProductSelect(IdentifyResponse.Ids.MultiGasClip);
             FactoryModeUpdate();
         }
 
         // select the MGC-LP
         private void ProductClickMgcPump(object sender, EventArgs e)
         {
-            ProductSelect(IdentifyResponse.Ids.MGC_LP);
+            ProductSelect(IdentifyResponse.Ids.MultiGasClipPump);
             FactoryModeUpdate();
         }
 
         // select the MGC-Simple
         private void ProductClickMgcDisposable(object sender, EventArgs e)
         {
-            ProductSelect(IdentifyResponse.Ids.MGC_SIMPLE);
+            ProductSelect(IdentifyResponse.Ids.MultiGasClipSimple);
             FactoryModeUpdate();
         }
 
@@ -754,8 +752,8 @@ namespace SyroLin
                 return;
 
             ((SgcGas)_detector.Gas[0]).SensorType = sgcSensorType.SelectedIndex==1 ? 
-                                                    SgcGas.GasTypes.FLAMMABLE : sgcSensorType.SelectedIndex==2 ? 
-                                                                                    SgcGas.GasTypes.CATALYTIC : SgcGas.GasTypes.TOXIC;
+                                                    SgcGas.GasTypes.CO : sgcSensorType.SelectedIndex==2 ? 
+                                                                                    SgcGas.GasTypes.O2 : SgcGas.GasTypes.H2S;
             // A new sensor type replaces the whole SGC configuration with that type's defaults,
             // because the ranges and values differ between types.
             _detector.FactoryDefaults();

@@ -137,25 +137,25 @@ namespace SyroLin {
                 IdentifyResponse.Ids id = (IdentifyResponse.Ids)_detector.DetectorId;
                  
                 switch (id) {
-                case IdentifyResponse.Ids.Sgc:
+                case IdentifyResponse.Ids.SingleGasClip:
                     UiFromCfgSgc();
                     break;
 
-                case IdentifyResponse.Ids.Mgc:
+                case IdentifyResponse.Ids.MultiGasClip:
                     UiFromCfgMgc();
                     break;
 
-                case IdentifyResponse.Ids.MgcPump:
+                case IdentifyResponse.Ids.MultiGasClipPump:
                     UiFromCfgMgcPump();
                     break;
 
-                case IdentifyResponse.Ids.MgcDisposable:
+                case IdentifyResponse.Ids.MultiGasClipSimple:
                     UiFromCfgMgcDisposable();
                     break;
                 }
 
                 // load base gas class to the UI
-                if (id != IdentifyResponse.Ids.Sgc) {
+                if (id != IdentifyResponse.Ids.SingleGasClip) {
                     UiFromCfgMgcBase();
                 }
 
@@ -184,12 +184,12 @@ namespace SyroLin {
             SgcUnit unit = (SgcUnit)_detector.Unit;
 
             // sensor display
-            switch (unit.UnitOptions & ~SgcUnit.UnitOptionsFlags.HideBumpLed) {
-            case SgcUnit.UnitOptionsFlags.ZeroToHundred:
+            switch (unit.UnitOptions & ~SgcUnit.UnitOptionsFlags.HideBumpFlash) {
+            case SgcUnit.UnitOptionsFlags.ShowSensorReadings | SgcUnit.UnitOptionsFlags.HideClock:
                 sensorDisplay.SelectedIndex = 1;
                 break;
 
-            case SgcUnit.UnitOptionsFlags.HundredToZero:
+            case 0:
                 sensorDisplay.SelectedIndex = 2;
                 break;
                 
@@ -199,7 +199,7 @@ namespace SyroLin {
             }
 
             // HideBumpLed is independent of the display direction, so it has its own checkbox.
-            sgcHideBumpLed.Checked = (unit.UnitOptions & SgcUnit.UnitOptionsFlags.HideBumpLed) != 0;
+            sgcHideBumpLed.Checked = (unit.UnitOptions & SgcUnit.UnitOptionsFlags.HideBumpFlash) != 0;
 
             // NUL padding, '?' characters and runs of six spaces are removed before display.
             userMsg.Text = unit.UserMsg.Replace("\0", "").Replace("?", "").Replace("      ", "");
@@ -223,7 +223,7 @@ namespace SyroLin {
             } else {
                 typeLabel.Text = IdentifyResponse.IdStringShort(_irWorker.Id);
                 // Hibernate-capable units get a "+" suffix, except Sgc3.
-                if ((int)unit.Hibernate == 0x80 && _irWorker.Id != IdentifyResponse.Ids.Sgc3) {
+                if ((int)unit.Hibernate == 0x80 && _irWorker.Id != IdentifyResponse.Ids.RenrirenClip) {
                     typeLabel.Text += "+";
                 }
             }
@@ -237,8 +237,8 @@ namespace SyroLin {
             // must be read before this line.
             sgcLastSensitivity.Value = SgcGas.SpanToSensitivity(unit.SpanAttempt, gas.SensorType);
 
-            sgcSensorType.SelectedIndex = (gas.SensorType == SgcGas.GasTypes.Flammable) ? 2 : 
-                ((gas.SensorType == SgcGas.GasTypes.Oxygen) ? 1 : 0);
+            sgcSensorType.SelectedIndex = (gas.SensorType == SgcGas.GasTypes.O2) ? 2 : 
+                ((gas.SensorType == SgcGas.GasTypes.CO) ? 1 : 0);
             // This runs after the sensor type is chosen and before the gas values are assigned.
             // NumericUpDown.Value throws ArgumentOutOfRangeException outside its Minimum to
             // Maximum range, and that ends up in the catch in UiFromCfg.
@@ -273,16 +273,16 @@ namespace SyroLin {
 
             // The TWA method, intervals, latching and auto-zero are read only from gas 0 and shown
             // as unit-wide settings. The same flags on the other gases are not displayed.
-            twaMethod.SelectedIndex = ((gasH2s.Options & GasBaseMgc.GasBaseFlags.DailyTwa) == 0) ? 0 : 1;
+            twaMethod.SelectedIndex = ((gasH2s.Options & MgcGasOptionsFlags.TwaType) == 0) ? 0 : 1;
             twaInterval.Value = gasH2s.TwaIntervalHours;
             stelInterval.Value = gasH2s.StelIntervalMins;
-            latching.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.LatchingAlarms) != 0;
-            autoZero.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.AutoZero) != 0;
+            latching.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsLatching) != 0;
+            autoZero.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsAutoZero) != 0;
             // The checkbox is checked when the raw dead-zone span is zero, which is the inverse of
             // a plain enabled flag.
             deadZoneCheckbox.Checked = (gasH2s.DeadZoneSpanRaw == 0);
-            enabledH2s.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.Disabled) == 0;
-            predictionH2s.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.AdcPrediction) != 0;
+            enabledH2s.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsGasEnable) == 0;
+            predictionH2s.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsPrediction) != 0;
             calIntervalH2s.Value = gasH2s.CalIntervalDays;
             bumpIntervalH2s.Value = gasH2s.BumpIntervalDays;
             calGasH2s.Value = gasH2s.SpanGas;
@@ -332,8 +332,8 @@ namespace SyroLin {
             // ----- co gas 1
             gasH2s = (GasBaseMgc)_detector.Gas[1];
 
-            enabledCo.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.Disabled) == 0;
-            predictionCo.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.AdcPrediction) != 0;
+            enabledCo.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsGasEnable) == 0;
+            predictionCo.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsPrediction) != 0;
             calIntervalCo.Value = gasH2s.CalIntervalDays;
             bumpIntervalCo.Value = gasH2s.BumpIntervalDays;
             calGasCo.Value = gasH2s.SpanGas;
@@ -384,8 +384,8 @@ namespace SyroLin {
             gasH2s = (GasBaseMgc)_detector.Gas[2];
 
             // O2 has no TWA or STEL alarms, so those fields are not filled for this slot.
-            enabledO2.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.Disabled) == 0;
-            predictionO2.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.AdcPrediction) != 0;
+            enabledO2.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsGasEnable) == 0;
+            predictionO2.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsPrediction) != 0;
             calIntervalO2.Value = gasH2s.CalIntervalDays;
             bumpIntervalO2.Value = gasH2s.BumpIntervalDays;
             calGasO2.Value = gasH2s.SpanGas;
@@ -433,8 +433,8 @@ namespace SyroLin {
             // --- lel gas 3
             gasH2s = (GasBaseMgc)_detector.Gas[3];
 
-            enabledLel.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.Disabled) == 0;
-            predictionLel.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.AdcPrediction) != 0;
+            enabledLel.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsGasEnable) == 0;
+            predictionLel.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsPrediction) != 0;
             calIntervalLel.Value = gasH2s.CalIntervalDays;
             bumpIntervalLel.Value = gasH2s.BumpIntervalDays;
             calGasLel.Value = gasH2s.SpanGas;
@@ -447,7 +447,7 @@ namespace SyroLin {
             tempCompZero1Lel.Value = gasH2s.TempCompZero[1];
             tempCompZero2Lel.Value = gasH2s.TempCompZero[2];
             // The MSHA algorithm flag is read only from the LEL slot.
-            mshaMode.Checked = (gasH2s.Options & GasBaseMgc.GasBaseFlags.MshaAlgorithm) != 0;
+            mshaMode.Checked = (gasH2s.Options & MgcGasOptionsFlags.OptionsMshaMode) != 0;
             sensorGainLel.Value = gasH2s.SensorGain;
             minSensitivityLel.Value = gasH2s.MinSensitivity;
             minZeroAdcLel.Value = gasH2s.MinZeroAdc;
@@ -493,20 +493,20 @@ namespace SyroLin {
             // matching item throws, which triggers the reset path.
             languageComboBox.SelectedIndex = (int)unit.Language;
             lelByVolConvert.Value = unit.LelByVolAt500Lel;
-            safeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SafeUnit) != 0;
-            maintNoticeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.MaintenaceNotice) != 0;
-            irLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.IrLocked) != 0;
-            selfTestLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.TestLocked) != 0;
-            offLock.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.ButtonOffLocked) != 0;
+            safeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.Safe) != 0;
+            maintNoticeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.MaintenanceNotification) != 0;
+            irLockCheckbox.Checked = (unit.UnitOptions & (UnitBaseMgc.UnitOptionsFlags.BumpIrLock | UnitBaseMgc.UnitOptionsFlags.CalIrLock)) != 0;
+            selfTestLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SelfTestLock) != 0;
+            offLock.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.OffLock) != 0;
             lelByVol.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.LelByVol) != 0;
-            quietCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.Quiet) != 0;
-            silentCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.FactorySilent) != 0;
+            quietCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugQuiet) != 0;
+            silentCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SilentMode) != 0;
 
             // Other models hide or disable this checkbox, so each model must set its visibility
             // again here. Otherwise the state from the previously read model would remain.
             lcdHasCh4Segment.Enabled = true;
             lcdHasCh4Segment.Visible = true;
-            lcdHasCh4Segment.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.LcdHasCh4Segment) != 0;
+            lcdHasCh4Segment.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.HasCh4Segment) != 0;
 
             // This is shown again here because the pump and disposable models hide it.
             mshaHwPresent.Enabled = true;
@@ -514,9 +514,9 @@ namespace SyroLin {
             mshaHwPresent.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.MshaHwPresent) != 0;
 
             // These checkboxes reflect "No" flags, so checked means that logging is turned off.
-            debugLogCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.NoDebugLog) != 0;
-            irDebugCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.NoIrDebugLog) != 0;
-            codeProtect.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.CodeProtect) != 0;
+            debugLogCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugLog) != 0;
+            irDebugCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugEn) != 0;
+            codeProtect.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.CodeProtectEn) != 0;
             killDate.Value = unit.KillDate;
             // A kill date of zero seconds leaves the date picker unchecked. The picker's Value is
             // still assigned.
@@ -549,28 +549,28 @@ namespace SyroLin {
             userMsg.Text = unit.UserMsg;
             languageComboBox.SelectedIndex = (int)unit.Language;
             lelByVolConvert.Value = unit.LelByVolAt500Lel;
-            safeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SafeUnit) != 0;
-            maintNoticeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.MaintenaceNotice) != 0;
-            irLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.IrLocked) != 0;
-            selfTestLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.TestLocked) != 0;
+            safeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.Safe) != 0;
+            maintNoticeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.MaintenanceNotification) != 0;
+            irLockCheckbox.Checked = (unit.UnitOptions & (UnitBaseMgc.UnitOptionsFlags.BumpIrLock | UnitBaseMgc.UnitOptionsFlags.CalIrLock)) != 0;
+            selfTestLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SelfTestLock) != 0;
             // The pump-test lock flag is defined on MgcPumpUnit only, so only this model shows it.
-            pumpTestCheckBox.Checked = (unit.UnitOptions & MgcPumpUnit.UnitOptionsFlags.PumpTestLocked) != 0;
-            offLock.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.ButtonOffLocked) != 0;
+            pumpTestCheckBox.Checked = (unit.UnitOptions & MgcPumpUnit.UnitOptionsFlags.PumpTest) != 0;
+            offLock.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.OffLock) != 0;
             lelByVol.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.LelByVol) != 0;
             lcdHasCh4Segment.Enabled = true;
             lcdHasCh4Segment.Visible = true;
-            lcdHasCh4Segment.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.LcdHasCh4Segment) != 0;
+            lcdHasCh4Segment.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.HasCh4Segment) != 0;
 
             // The pump model has no MSHA hardware option, so it is hidden and forced off. A later
             // write then cannot carry it over from another model.
             mshaHwPresent.Enabled = false;
             mshaHwPresent.Visible = false;
             mshaHwPresent.Checked = false;
-            quietCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.Quiet) != 0;
-            silentCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.FactorySilent) != 0;
-            debugLogCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.NoDebugLog) != 0;
-            irDebugCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.NoIrDebugLog) != 0;
-            codeProtect.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.CodeProtect) != 0;
+            quietCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugQuiet) != 0;
+            silentCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SilentMode) != 0;
+            debugLogCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugLog) != 0;
+            irDebugCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugEn) != 0;
+            codeProtect.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.CodeProtectEn) != 0;
             killDate.Value = unit.KillDate;
             killDate.Checked = unit.KillDateSecs != 0;
             SetRepKillDateToDetKillDate(); // so you dont update factory settings when prev stored settings were updated
@@ -608,27 +608,27 @@ namespace SyroLin {
             userMsg.Text = unit.UserMsg;
             languageComboBox.SelectedIndex = (int)unit.Language;
             lelByVolConvert.Value = unit.LelByVolAt500Lel;
-            safeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SafeUnit) != 0;
-            maintNoticeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.MaintenaceNotice) != 0;
-            irLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.IrLocked) != 0;
-            selfTestLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.TestLocked) != 0;
+            safeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.Safe) != 0;
+            maintNoticeCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.MaintenanceNotification) != 0;
+            irLockCheckbox.Checked = (unit.UnitOptions & (UnitBaseMgc.UnitOptionsFlags.BumpIrLock | UnitBaseMgc.UnitOptionsFlags.CalIrLock)) != 0;
+            selfTestLockCheckbox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SelfTestLock) != 0;
             // For this model, the life-display checkbox maps to the FactoryDebug flag.
-            lifeDisplayCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.FactoryDebug) != 0;
+            lifeDisplayCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.LifeDisplay) != 0;
             lelByVol.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.LelByVol) != 0;
             // The disposable model has no CH4 segment option, so it is hidden. Its checked state
             // is left unchanged.
             lcdHasCh4Segment.Enabled = false;
             lcdHasCh4Segment.Visible = false;
-            offLock.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.ButtonOffLocked) != 0;
+            offLock.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.OffLock) != 0;
             mshaHwPresent.Enabled = false;
             mshaHwPresent.Visible = false;
             mshaHwPresent.Checked = false;
 
-            quietCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.Quiet) != 0;
-            silentCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.FactorySilent) != 0;
-            debugLogCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.NoDebugLog) != 0;
-            irDebugCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.NoIrDebugLog) != 0;
-            codeProtect.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.CodeProtect) != 0;
+            quietCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugQuiet) != 0;
+            silentCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.SilentMode) != 0;
+            debugLogCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugLog) != 0;
+            irDebugCheckBox.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.DebugEn) != 0;
+            codeProtect.Checked = (unit.UnitOptions & UnitBaseMgc.UnitOptionsFlags.CodeProtectEn) != 0;
             killDate.Value = unit.KillDate;
             killDate.Checked = unit.KillDateSecs != 0;
             SetRepKillDateToDetKillDate();

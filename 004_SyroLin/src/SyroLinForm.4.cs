@@ -29,28 +29,28 @@ namespace SyroLin
             // type-specific step.
             _detector.Serial = serialNumber.Text;
             _detector.FwVersion = fwVersion.Text;
-            switch (_detector.DetectorId)
+            switch ((IrCom.Commands.Response.IdentifyResponse.Ids)_detector.DetectorId)
             {
-                case IrCom.Commands.Response.IdentifyResponse.Ids.Sgc:
+                case IrCom.Commands.Response.IdentifyResponse.Ids.SingleGasClip:
                     UiToCfgSgc();
                     break;
 
-                case IrCom.Commands.Response.IdentifyResponse.Ids.Mgc:
+                case IrCom.Commands.Response.IdentifyResponse.Ids.MultiGasClip:
                     UiToCfgMgc();
                     break;
 
-                case IrCom.Commands.Response.IdentifyResponse.Ids.MgcPump:
+                case IrCom.Commands.Response.IdentifyResponse.Ids.MultiGasClipPump:
                     UiToCfgMgcPump();
                     break;
 
-                case IrCom.Commands.Response.IdentifyResponse.Ids.MgcDisp:
+                case IrCom.Commands.Response.IdentifyResponse.Ids.MultiGasClipSimple:
                     UiToCfgMgcDisposable();
                     break;
             }
 
             // This runs after the type-specific step for every id except Sgc, including ids that
             // match no case above. Those ids get only the shared gas block and no unit block.
-            if (_detector.DetectorId != IrCom.Commands.Response.IdentifyResponse.Ids.Sgc)
+            if ((IrCom.Commands.Response.IdentifyResponse.Ids)_detector.DetectorId != IrCom.Commands.Response.IdentifyResponse.Ids.SingleGasClip)
                 UiToCfgMgcBase();
 
             UiUpdateActive = false;
@@ -67,12 +67,12 @@ namespace SyroLin
             switch ((SgcDisplay)sensorDisplay.SelectedIndex)
             {
                 case SgcDisplay.Sensor:
-                    sgcCfg.UnitOptions = SgcUnit.UnitOptionsFlags.Option0 | SgcUnit.UnitOptionsFlags.Option2;
+                    sgcCfg.UnitOptions = SgcUnit.UnitOptionsFlags.ShowSensorReadings | SgcUnit.UnitOptionsFlags.HideClock;
                     break;
 
                 default:
                 case SgcDisplay.Both:
-                    sgcCfg.UnitOptions = SgcUnit.UnitOptionsFlags.Option0;
+                    sgcCfg.UnitOptions = SgcUnit.UnitOptionsFlags.ShowSensorReadings;
                     break;
 
                 case SgcDisplay.Life:
@@ -83,14 +83,14 @@ namespace SyroLin
             // This must follow the switch, because every switch branch overwrites UnitOptions and
             // would drop this bit.
             if (sgcHideBumpLed.Checked)
-                sgcCfg.UnitOptions |= SgcUnit.UnitOptionsFlags.Option1;
+                sgcCfg.UnitOptions |= SgcUnit.UnitOptionsFlags.HideBumpFlash;
 
             sgcCfg.UserMsg = userMsg.Text;
             // Decimal-to-integer casts on these control values throw OverflowException when the
             // value is outside the target type's range. The fractional part is cut off. For
             // example, 3.9 becomes 3.
             sgcCfg.SelfTestIntervalHours = (byte)selfTestInterval.Value;
-            sgcCfg.Hibernate = sgcHibernate.Checked ? SgcUnit.HibernateOption.Enabled : SgcUnit.HibernateOption.Disabled;
+            sgcCfg.Hibernate = sgcHibernate.Checked ? SgcUnit.HibernateOption.HibernateEnabled : SgcUnit.HibernateOption.HibernateDisabled;
             sgcCfg.BatLimitAdc = (ushort)sgcBatLimit1.Value;
             sgcCfg.BatLimitCriticalAdc = (ushort)sgcBatLimit2.Value;
             // Months and days are passed as two separate counts. Any combining into one stored
@@ -114,20 +114,20 @@ namespace SyroLin
             sgcGasH2s.CalIntervalDays = (ushort)calIntervalH2s.Value;
             sgcGasH2s.BumpIntervalDays = (ushort)bumpIntervalH2s.Value;
 
-            // Index -1 or any index above 2 falls to the default label and stores Electrochem.
+            // Index -1 or any index above 2 falls to the default label and stores H2S.
             switch (sgcSensorType.SelectedIndex)
             {
                 default:
                 case 0:
-                    sgcGasH2s.SensorType = SgcGas.GasTypes.Electrochem;
+                    sgcGasH2s.SensorType = SgcGas.GasTypes.H2S;
                     break;
 
                 case 1:
-                    sgcGasH2s.SensorType = SgcGas.GasTypes.Pid;
+                    sgcGasH2s.SensorType = SgcGas.GasTypes.CO;
                     break;
 
                 case 2:
-                    sgcGasH2s.SensorType = SgcGas.GasTypes.Catalytic;
+                    sgcGasH2s.SensorType = SgcGas.GasTypes.O2;
                     break;
             }
 
@@ -389,34 +389,34 @@ namespace SyroLin
             // Only Option6 and Option8 survive from the value read off the device. Every other bit
             // is rebuilt from the checkboxes below, so a bit with no matching checkbox ends up
             // cleared.
-            mgc.UnitOptions &= MgcUnit.UnitOptionsFlags.Option6 | MgcUnit.UnitOptionsFlags.Option8;
+            mgc.UnitOptions &= (MgcUnit.UnitOptionsFlags)0x0040 | (MgcUnit.UnitOptionsFlags)0x0100;
             if (safeCheckbox.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option0;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Safe;
             if (maintNoticeCheckbox.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option4;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.MaintenanceNotification;
             // One checkbox sets two bits together.
             if (irLockCheckbox.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option1 | MgcUnit.UnitOptionsFlags.Option2;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.BumpIrLock | MgcUnit.UnitOptionsFlags.CalIrLock;
             if (selfTestLockCheckbox.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option3;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.SelfTestLock;
             if (offLock.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option5;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.OffLock;
             if (lelByVol.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option7;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.LelByVol;
             if (codeProtect.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option11;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.CodeProtectEn;
             if (quietCheckBox.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option14;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.DebugQuiet;
             if (silentCheckBox.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option12;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.SilentMode;
             if (lcdHasCh4Segment.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option10;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.HasCh4Segment;
             if (mshaHwPresent.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option9;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.MshaHwPresent;
             if (debugLogCheckBox.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option15;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.DebugLog;
             if (irDebugCheckBox.Checked)
-                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.Option13;
+                mgc.UnitOptions |= MgcUnit.UnitOptionsFlags.DebugEn;
             // A kill date is stored only when the box is checked and the picked time converts to
             // more than 259200 seconds. Otherwise the seconds field is forced to 0, whatever the
             // previous value was.
@@ -444,33 +444,33 @@ namespace SyroLin
             // Option5, Option8 and Option9 are kept from the device value. Since Option5 is also
             // set from offLock below, unchecking that box does not clear a bit that was already
             // set.
-            mgc.UnitOptions &= MgcPumpUnit.UnitOptionsFlags.Option5 | MgcPumpUnit.UnitOptionsFlags.Option8 | MgcPumpUnit.UnitOptionsFlags.Option9;
+            mgc.UnitOptions &= MgcPumpUnit.UnitOptionsFlags.OffLock | (MgcPumpUnit.UnitOptionsFlags)0x0100 | MgcPumpUnit.UnitOptionsFlags.MshaHwPresent;
             if (safeCheckbox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option0;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Safe;
             if (maintNoticeCheckbox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option4;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.MaintenanceNotification;
             if (irLockCheckbox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option1 | MgcPumpUnit.UnitOptionsFlags.Option2;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.BumpIrLock | MgcPumpUnit.UnitOptionsFlags.CalIrLock;
             if (selfTestLockCheckbox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option3;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.SelfTestLock;
             if (pumpTestCheckBox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option6;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.PumpTest;
             if (offLock.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option5;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.OffLock;
             if (lelByVol.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option7;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.LelByVol;
             if (codeProtect.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option11;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.CodeProtectEn;
             if (quietCheckBox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option14;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.DebugQuiet;
             if (silentCheckBox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option12;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.SilentMode;
             if (lcdHasCh4Segment.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option10;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.HasCh4Segment;
             if (debugLogCheckBox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option15;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.DebugLog;
             if (irDebugCheckBox.Checked)
-                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.Option13;
+                mgc.UnitOptions |= MgcPumpUnit.UnitOptionsFlags.DebugEn;
             if (killDate.Checked && DALRERIX.Config.Utils.UnixTime.FromDateTime(killDate.Value) > 259200u)
                 mgc.KillDate = killDate.Value;
             else
@@ -493,31 +493,31 @@ namespace SyroLin
             mgcSimple.Language = (MgcSimpleUnit.Languages)(byte)languageComboBox.SelectedIndex;
             mgcSimple.LelByVolAt500Lel = lelByVolConvert.Value;
             mgcSimple.UserMsg = userMsg.Text;
-            mgcSimple.UnitOptions &= MgcSimpleUnit.UnitOptionsFlags.Option8 | MgcSimpleUnit.UnitOptionsFlags.Option9 | MgcSimpleUnit.UnitOptionsFlags.Option10;
+            mgcSimple.UnitOptions &= (MgcSimpleUnit.UnitOptionsFlags)0x0100 | MgcSimpleUnit.UnitOptionsFlags.MshaHwPresent | MgcSimpleUnit.UnitOptionsFlags.HasCh4Segment;
             if (safeCheckbox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option0;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Safe;
             if (maintNoticeCheckbox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option4;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.MaintenanceNotification;
             if (irLockCheckbox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option1 | MgcSimpleUnit.UnitOptionsFlags.Option2;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.BumpIrLock | MgcSimpleUnit.UnitOptionsFlags.CalIrLock;
             if (selfTestLockCheckbox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option3;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.SelfTestLock;
             if (lifeDisplayCheckBox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option6;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.LifeDisplay;
             if (lelByVol.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option7;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.LelByVol;
             if (codeProtect.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option11;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.CodeProtectEn;
             if (offLock.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option5;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.OffLock;
             if (quietCheckBox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option14;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.DebugQuiet;
             if (silentCheckBox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option12;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.SilentMode;
             if (debugLogCheckBox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option15;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.DebugLog;
             if (irDebugCheckBox.Checked)
-                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.Option13;
+                mgcSimple.UnitOptions |= MgcSimpleUnit.UnitOptionsFlags.DebugEn;
             if (killDate.Checked && DALRERIX.Config.Utils.UnixTime.FromDateTime(killDate.Value) > 259200u)
                 mgcSimple.KillDate = killDate.Value;
             else
@@ -625,6 +625,25 @@ namespace SyroLin
                 Array.Copy(temp, arr, arr.Length);
             }
 
+        }
+
+        /// <summary>
+        /// This is the signed version. The default sbyte parse allows the minus sign that
+        /// ArrayTo2dText(sbyte[]) writes.
+        /// </summary>
+        private void ArrayFrom2dText(sbyte[] arr, string text)
+        {
+            string[] items = text.Split(new string[] { ",", Environment.NewLine, }, (arr.Length + 1), StringSplitOptions.RemoveEmptyEntries);
+            if (items.Length == arr.Length)
+            {
+                sbyte[] temp = new sbyte[arr.Length];
+                for (uint iItem = 0; iItem < items.Length; iItem++)
+                {
+                    if (!sbyte.TryParse(items[iItem], out temp[iItem]))
+                        return;
+                }
+                Array.Copy(temp, arr, arr.Length);
+            }
         }
 
 

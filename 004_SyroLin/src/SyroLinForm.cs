@@ -9,12 +9,6 @@ using IrCom;
 using IrCom.Commands;
 using IrCom.Commands.Request;
 using IrCom.Commands.Response;
-using IrCom.Commands.Response.Block0.Block3.Cal0;
-using IrCom.Commands.Response.Block0.Block3.Cal1;
-using IrCom.Commands.Response.Block0.Block3.Cal2;
-using IrCom.Commands.Response.Block0.Block3.Cal3;
-using IrCom.Commands.Response.Block0.Block3.CalBump;
-using IrCom.Interfaces;
 using DALRERIX.Controls;
 using DALRERIX.Config;
 using DALRERIX.Config.Interfaces;
@@ -22,9 +16,6 @@ using IBasicGas = DALRERIX.Config.Interfaces.IBasicGas;
 using ISgcDetector = DALRERIX.Config.Interfaces.ISgcDetector;
 using IDetector = DALRERIX.Config.Interfaces.IDetector;
 using Ids = IrCom.Commands.Response.IdentifyResponse.Ids;
-using IrCom.Commands.Response.Block0;
-using IrCom.Commands.Response.Block0.Block2;
-using IrCom.Commands.Response.Block0.Block3;
 
 namespace SyroLin
 {
@@ -562,6 +553,11 @@ namespace SyroLin
         [DllImport( "user32.dll", EntryPoint = "SendMessage" )]
         private static extern IntPtr SendMessage( IntPtr hWnd, int msg, IntPtr wp, IntPtr lp );
 
+        /// <summary>
+        /// Start of Unix time, the base of the licence time stamps.
+        /// </summary>
+        private static readonly DateTime epochStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
         private IrTransfer Transfer { get; set; }
         private IrWorkerState BusyState { get; set; }
         private bool UiUpdateActive { get; set; }
@@ -683,7 +679,7 @@ namespace SyroLin
             {
                 // The Ids values are cast to uint to match DetectorId. Any other detector keeps
                 // the silent buttons hidden even with bit 4 set.
-                if(_detector.DetectorId == (uint)Ids.PID|| _detector.DetectorId== (uint)Ids.MGC_SIMPLE || _detector.DetectorId== (uint)Ids.MSHAPUMP)
+                if(_detector.DetectorId == (uint)Ids.MultiGasClip|| _detector.DetectorId== (uint)Ids.MultiGasClipSimple || _detector.DetectorId== (uint)Ids.MultiGasClipPump)
                 {
                     silentModeOnButton.Visible = silentModeOnButton.Enabled = true;
                     silentModeOffButton.Visible = silentModeOffButton.Enabled = true;
