@@ -80,8 +80,8 @@ namespace SyroLin
             get
             {
                 // Valid only after WriteBin has set _detector. It is also the default file name in
-                // the save dialog.
-                return "Calibration Certificate " + _detector.Serial.ToString();
+                // the save dialog, so the NULs padding a short serial to its field are dropped.
+                return "Calibration Certificate " + _detector.Serial.TrimEnd('\0');
             }
         }
 
@@ -718,7 +718,7 @@ namespace SyroLin
                         replaceVal = preparedByTextBox.Text;
                         break;
                     case "SerialNum":
-                        replaceVal = _detector.Serial.ToString();
+                        replaceVal = _detector.Serial.TrimEnd('\0');
                         break;
                     case "ModelBest":
                         // The same serial-character test picks the template in SetTemplate, so the

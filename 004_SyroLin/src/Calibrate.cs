@@ -177,11 +177,11 @@ namespace SyroLin
 
             var jobs = new List<IrWorkerJob> {new IrWorkerJob(_irWorker.IrCalibrationWorker, null, null)};
 
-            irBgWorker.RunWorkerAsync(new IrWorkerArg(jobs, IrWorkerArg.Detectors, IrConnectionEstablished));
-
             // IrConnectionEstablished reads these values by index, so the order H2S, CO, O2, LEL
             // must match the status labels and the saved setting.
             CalGas = new[] {calGasH2s.Value, calGasCo.Value, calGasO2.Value, calGasLel.Value};
+
+            irBgWorker.RunWorkerAsync(new IrWorkerArg(jobs, IrWorkerArg.Detectors, IrConnectionEstablished));
         }
 
         private void IrConnectionEstablished(IrWorkerArg arg)
@@ -189,10 +189,10 @@ namespace SyroLin
             var list = new List<IrMem>();
 
             var detector = Detector.IDetectorFromId((byte) _irWorker.Id);
-            var sgc = detector as Sgc;
+            var sgc = detector as ISgcDetector;
             if (sgc != null)
             {
-                var sgcGas = (SgcGas) detector.Gas[0];
+                var sgcGas = detector.Gas[0];
                 // A single-sensor Sgc takes one of the four entries: O2, CO, or H2S otherwise.
                 switch (_irWorker.irHost.Identity.SensorsPresent)
                 {

@@ -141,7 +141,7 @@ namespace IrCom.Serial
                 ClosePort();
                 var timer = new Stopwatch();
                 timer.Start();
-                while (serial.IsOpen && timer.ElapsedMilliseconds < 1200) ;
+                while ((serial.IsOpen || portCloseSent) && timer.ElapsedMilliseconds < 1200) ;
             }
         }
 
