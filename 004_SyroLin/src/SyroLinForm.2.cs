@@ -450,6 +450,19 @@ namespace SyroLin
 				_calibrateForm.WindowState = FormWindowState.Normal;
 		}
 
+		// instantiate calibration certificate form
+		private CalCertForm _calCertForm;
+		private void CalCertToolStripMenuItemClick(object sender, EventArgs e)
+		{
+            if (_calCertForm == null)
+                _calCertForm = new CalCertForm(_irWorker);
+
+            _calCertForm.Show();
+			_calCertForm.Focus();
+			if (_calCertForm.WindowState == FormWindowState.Minimized)
+				_calCertForm.WindowState = FormWindowState.Normal;
+		}
+
 		private void AboutToolStripMenuItemClick(object sender, EventArgs e)
 		{
 			AboutBox about = new AboutBox(Assembly.GetExecutingAssembly());

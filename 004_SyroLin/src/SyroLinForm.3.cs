@@ -126,6 +126,10 @@ namespace SyroLin {
 
         // load UI when config is updated
         private void UiFromCfg() {
+            UiFromCfg(true);
+        }
+
+        private void UiFromCfg(bool retry) {
             // This is a re-entrancy guard. Setting control values can raise change events that
             // lead back here, and they must not reload the UI part way through.
             if (UiUpdateActive) return; // dont repeat when already there
@@ -167,15 +171,15 @@ namespace SyroLin {
 
             } catch (Exception) {
                 // On any failure while filling the UI, the detector config is reset to defaults
-                // and shown again. The flag must be cleared first, or the recursive call returns
-                // at once.
+                // and shown again, once: defaults that fail too (a model without a layout) end
+                // there. The flag must be cleared first, or the recursive call returns at once.
                 _detector.FactoryDefaults();
 
                 // update program
                 UiUpdateActive = false;
                 SetProgressText(IrStrings.Error_configuration);
                 SetProgressFail();
-                UiFromCfg();
+                if (retry) UiFromCfg(false);
             }
         }
 
@@ -647,7 +651,7 @@ namespace SyroLin {
             numCalibrations.Value = unit.NumCalibrations;
             totalStorageTime.Value = unit.TotalStorageTimeS;
             totalBacklightTime.Value = unit.TotalBacklightTime;
-            totalIrTime.Value = unit.TotalBacklightTime; // old mistaken usage
+            totalIrTime.Value = unit.TotalIrTime;
             totalMaintLedTime.Value = unit.TotalMaintLedTime;
             tempTimeMin.Value = unit.TempTimeLessThanNeg20;
             tempTimeCold.Value = unit.TempTimeNeg20to0;

@@ -2056,6 +2056,9 @@ namespace SyroLin
             this.label80.Name = "label80";
             this.irBgWorker.WorkerReportsProgress = true;
             this.irBgWorker.WorkerSupportsCancellation = true;
+            this.irBgWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.IrBgWorkerDoWork);
+            this.irBgWorker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.IrBgWorkerProgressChanged);
+            this.irBgWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.IrBgWorkerRunWorkerCompleted);
             this.WriteCal.Location = new Point(378, 1);
             this.WriteCal.Size = new Size(220, 19);
             this.WriteCal.Text = "Write Calibration Record";
@@ -3078,9 +3081,9 @@ namespace SyroLin
             this.toolStripMenuItem11.Text = "&Write Detector";
             this.toolStripMenuItem11.Name = "toolStripMenuItem11";
             this.toolStripMenuItem11.Click += new System.EventHandler(this.WriteButtonClick);
-            this.toolStripMenuItem12.Text = "toolStripMenuItem12";
-            this.toolStripMenuItem12.Visible = false;
+            this.toolStripMenuItem12.Text = "Calibration Cer&tificate...";
             this.toolStripMenuItem12.Name = "toolStripMenuItem12";
+            this.toolStripMenuItem12.Click += new System.EventHandler(this.CalCertToolStripMenuItemClick);
             this.toolStripMenuItem13.Text = "toolStripMenuItem13";
             this.toolStripMenuItem13.Visible = false;
             this.toolStripMenuItem13.Name = "toolStripMenuItem13";
@@ -3182,6 +3185,7 @@ namespace SyroLin
             this.label118.Name = "label118";
             this.MenuItemLicense.Text = "L&icense...";
             this.MenuItemLicense.Name = "MenuItemLicense";
+            this.MenuItemLicense.Click += new System.EventHandler(this.MenuItemLicenseClick);
             this.labelRepKillDate.Location = new Point(4, 230);
             this.labelRepKillDate.Size = new Size(148, 17);
             this.labelRepKillDate.Text = "Repair Kill Date";
@@ -3207,6 +3211,7 @@ namespace SyroLin
             this.powerDownButton.UseVisualStyleBackColor = true;
             this.powerDownButton.Visible = false;
             this.powerDownButton.Name = "powerDownButton";
+            this.powerDownButton.Click += new System.EventHandler(this.PowerDownButtonClick);
             this.mshaHwPresent.Location = new Point(316, 115);
             this.mshaHwPresent.Size = new Size(152, 19);
             this.mshaHwPresent.Text = "MSHA Hardware";
@@ -3235,12 +3240,14 @@ namespace SyroLin
             this.silentModeOnButton.UseVisualStyleBackColor = true;
             this.silentModeOnButton.Visible = false;
             this.silentModeOnButton.Name = "silentModeOnButton";
+            this.silentModeOnButton.Click += new System.EventHandler(this.SilentModeOnButtonClick);
             this.silentModeOffButton.Location = new Point(176, 30);
             this.silentModeOffButton.Size = new Size(80, 23);
             this.silentModeOffButton.Text = "Silent Off";
             this.silentModeOffButton.UseVisualStyleBackColor = true;
             this.silentModeOffButton.Visible = false;
             this.silentModeOffButton.Name = "silentModeOffButton";
+            this.silentModeOffButton.Click += new System.EventHandler(this.SilentModeOffButtonClick);
             this.silentCheckBox.Location = new Point(4, 137);
             this.silentCheckBox.Size = new Size(152, 19);
             this.silentCheckBox.Text = "Silent";

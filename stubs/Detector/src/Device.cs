@@ -74,10 +74,12 @@ namespace Detector
             if (IsSgc)
             {
                 Put(16, Encoding.ASCII.GetBytes(serial.PadRight(10, '\0').Substring(0, 10)));  // SgcUnit.Serial
+                memory[15] = 0x80;                                                             // SgcUnit.Hibernate: can hibernate
                 memory[34] = HardwareRev;
                 memory[35] = FirmwareTenths;
                 Put(36, BitConverter.GetBytes(2u * 365 * 24 * 3600));                          // LifeRemainingSec
                 Put(48, BitConverter.GetBytes((ushort)Logs.SgcEventCount));                    // AlarmCount
+                memory[64 + 21] = (byte)(sensors & 0x07);                                      // SgcGas.SensorTypeRaw: H2S 1, CO 2, O2 4
                 Put(64 + 24, BitConverter.GetBytes((ushort)250));                              // SgcGas.SpanGasRaw
             }
             else
