@@ -8,6 +8,9 @@ using System.Linq;
 using System.Threading;
 using Xunit;
 
+// The windows share one settings store and the stand-ins one IRCOM_PORT: test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SyroLin.Tests
 {
     /// <summary>

@@ -182,7 +182,7 @@ namespace SyroLin.Tests
         public void ControlCommandIsAcknowledged()
         {
             Connected(host => Assert.True(((SingleByteResponse)host.IrHostCommand(new PowerDownCommand())).ResponseIsSuccessful()));
-            Assert.Contains(detector.Output, l => l.Contains(" 14 control command"));
+            Assert.True(SpinWait.SpinUntil(() => detector.Output.Any(l => l.Contains(" 14 control command")), 3000));
         }
 
         [Fact]
@@ -226,7 +226,7 @@ namespace SyroLin.Tests
             detector.Control("corrupt 81 1");
             Connected(host => retried = host.GetDataFromClient(UnitAddress, 600));
             Assert.Equal(clean, retried);
-            Assert.Contains(detector.Output, l => l.Contains(" 83 get"));
+            Assert.True(SpinWait.SpinUntil(() => detector.Output.Any(l => l.Contains(" 83 get")), 3000));
 
             detector.Control("mute");
             var silent = new IrHost();
