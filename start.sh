@@ -6,7 +6,7 @@ dotnet build -v q -nologo 004_SyroLin/SyroLin.csproj
 dotnet build -v q -nologo stubs/Detector/Detector.csproj
 mkdir -p stubs/ptyshim/bin
 gcc -shared -fPIC -O2 -o stubs/ptyshim/bin/libptyshim.so stubs/ptyshim/ptyshim.c -ldl
-if [ $# -eq 0 ]; then set -- 6 MGC0001 2.3 0x3F; fi
+if [ $# -eq 0 ]; then set -- 6 M4SC000001 2.3 0x3F; fi
 out=$(mktemp)
 mono stubs/Detector/bin/Debug/net48/Detector.exe "$@" < /dev/null > "$out" 2>&1 &
 trap 'pkill -P $$ >/dev/null 2>&1 || true; cat "$out"; rm -f "$out"' EXIT

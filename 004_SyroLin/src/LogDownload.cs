@@ -522,17 +522,20 @@ namespace SyroLin
 				if (String.IsNullOrWhiteSpace(serial))
 					serial = "DALRERIX";
 
-				var fn = destinationTextBox.Text + "\\" + serial + "_LOG_" + System.DateTime.Now.ToString("yyMMddHHmmss") + ".csv";
+				var fn = Path.Combine(destinationTextBox.Text, serial + "_LOG_" + System.DateTime.Now.ToString("yyMMddHHmmss") + ".csv");
 				File.WriteAllText(fn, data.ToString());
 
-				SetProgressText("Opening Log File");
-				try
+				if (openCheckBox.Checked)
 				{
-					Process.Start(fn);
-				}
-				catch (Exception)
-				{
-					// ignored
+					SetProgressText("Opening Log File");
+					try
+					{
+						Process.Start(fn);
+					}
+					catch (Exception)
+					{
+						// ignored
+					}
 				}
 				SetProgressText("Log Successfully Downloaded");
 
@@ -566,7 +569,7 @@ namespace SyroLin
 					serial = "DALRERIX";
 				// Characters that are invalid in a path are stripped from the serial, so "A1/B2"
 				// becomes "A1B2". An empty result falls back to "DALRERIX".
-				fn = destinationTextBox.Text + "\\" + serial + " " + System.DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss");
+				fn = Path.Combine(destinationTextBox.Text, serial + " " + System.DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss"));
 
 				// Create bin file for offline processing
 				using (var writer = new BinaryWriter(File.Open(fn + ".bin", FileMode.Create, FileAccess.Write)))
