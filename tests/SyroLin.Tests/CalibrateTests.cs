@@ -5,11 +5,11 @@ using System.IO.Packaging;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Windows.Forms;
 using DALRERIX.Config.Utils;
 using IrCom;
 using Xunit;
+using static SyroLin.Tests.Ui;
 
 namespace SyroLin.Tests
 {
@@ -25,18 +25,6 @@ namespace SyroLin.Tests
             Environment.SetEnvironmentVariable("IRCOM_PORT", detector.Port);
         }
 
-        static T Field<T>(object o, string name) => FirmwareUpgradeTests.Field<T>(o, name);
-
-        static void Until(Func<bool> done)
-        {
-            var until = DateTime.Now.AddSeconds(60);
-            while (!done() && DateTime.Now < until)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         /// <summary>Calibrates with the span gases H2S, CO, O2, LEL; returns the result and the four labels.</summary>
         internal static string[] Calibrate(params decimal[] gases)
         {
@@ -46,8 +34,7 @@ namespace SyroLin.Tests
             {
                 var names = new[] { "calGasH2s", "calGasCo", "calGasO2", "calGasLel" };
                 for (int i = 0; i < 4; i++) Field<NumericUpDown>(form, names[i]).Value = gases[i];
-                FirmwareUpgradeTests.Call(form, "CalibrationButtonClick", form, EventArgs.Empty);
-                FirmwareUpgradeTests.WaitFor(form);
+                Run(form, "CalibrationButtonClick");
                 return new[] { "resultBar", "status0", "status1", "status2", "status3" }.Select(n => Field<Control>(form, n).Text).ToArray();
             }
             finally { form.Dispose(); }
@@ -107,8 +94,8 @@ namespace SyroLin.Tests
                 foreach (var ext in new[] { ".docx", ".pdf" })
                 {
                     file = Path.Combine(dir, "certificate" + ext);
-                    FirmwareUpgradeTests.Call(form, "CertGenButtonClick", form, EventArgs.Empty);
-                    Until(() => Field<Control>(form, "certGenButton").Visible);
+                    Call(form, "CertGenButtonClick", form, EventArgs.Empty);
+                    WaitFor(form, "certIRBgWorker");
                     Assert.Equal("Calibration Certificate Successfully Created", Field<Control>(form, "calCertResultBar").Text);
                 }
                 Assert.Equal(new[] { "Save As", "Print", "Save As", "Print" }, seen);

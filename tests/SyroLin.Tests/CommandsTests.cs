@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
-using static SyroLin.Tests.LogDownloadTests;
+using static SyroLin.Tests.Ui;
 
 namespace SyroLin.Tests
 {
@@ -59,14 +59,10 @@ namespace SyroLin.Tests
                 Field<NumericUpDown>(form, "memAddressNumericUpDown").Value = 0x1000;
                 Field<NumericUpDown>(form, "memLengthNumericUpDown").Value = data.Length;
                 Field<TextBox>(form, "fileTextBox").Text = written;
-                Call(form, "WriteButtonClick", form, EventArgs.Empty);
-                WaitFor(form);
-                Assert.Equal("Success!", Field<Control>(form, "resultBar").Text);
+                Assert.Equal("Success!", Run(form, "WriteButtonClick"));
 
                 Field<TextBox>(form, "fileTextBox").Text = read;
-                Call(form, "ReadButtonClick", form, EventArgs.Empty);
-                WaitFor(form);
-                Assert.Equal("Success!", Field<Control>(form, "resultBar").Text);
+                Assert.Equal("Success!", Run(form, "ReadButtonClick"));
                 Assert.Equal(data, File.ReadAllBytes(read));
             }
             finally

@@ -1,12 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using IrCom;
 using Xunit;
+using static SyroLin.Tests.Ui;
 
 namespace SyroLin.Tests
 {
@@ -17,29 +16,12 @@ namespace SyroLin.Tests
     [Collection("Detector")]
     public class FirmwareUpgradeTests : IClassFixture<DetectorFixture>
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "syrolin-fw-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 
         public FirmwareUpgradeTests(DetectorFixture detector)
         {
             Environment.SetEnvironmentVariable("IRCOM_PORT", detector.Port);
             Directory.CreateDirectory(dir);
-        }
-
-        internal static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-        internal static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
-
-        /// <summary>Runs the UI until the form's background worker has finished and reported.</summary>
-        internal static void WaitFor(Form form, string worker = "irBgWorker")
-        {
-            var bg = Field<System.ComponentModel.BackgroundWorker>(form, worker);
-            var until = DateTime.Now.AddSeconds(60);
-            do
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            } while (bg.IsBusy && DateTime.Now < until);
-            for (int i = 0; i < 10; i++) { Application.DoEvents(); Thread.Sleep(10); }
         }
 
         /// <summary>A current-layout image: signature at 4, id at 28, version at 30..32.</summary>
@@ -61,9 +43,7 @@ namespace SyroLin.Tests
             Field<TextBox>(form, "fwImageTextBox").Text = path;
             if (!Field<Button>(form, "fwUpgradeButton").Enabled)
                 return Field<TextBox>(form, "text_FwInfo").Text;
-            Call(form, "FwUpgradeButtonClick", form, EventArgs.Empty);
-            WaitFor(form);
-            return Field<Control>(form, "resultBar").Text;
+            return Run(form, "FwUpgradeButtonClick");
         }
 
         static string DetectorVersion()

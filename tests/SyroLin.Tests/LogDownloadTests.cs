@@ -1,14 +1,12 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using ClosedXML.Excel;
 using Xunit;
-using static SyroLin.Tests.LogDownloadTests;
+using static SyroLin.Tests.Ui;
 
 namespace SyroLin.Tests
 {
@@ -27,19 +25,6 @@ namespace SyroLin.Tests
         {
             this.detector = detector;
             Environment.SetEnvironmentVariable("IRCOM_PORT", detector.Port);
-        }
-
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        internal static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-        internal static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
-
-        /// <summary>Runs the UI until the form's background worker has finished and reported.</summary>
-        internal static void WaitFor(Form form, string worker = "irBgWorker")
-        {
-            var bg = Field<BackgroundWorker>(form, worker);
-            for (var until = DateTime.Now.AddSeconds(60); bg.IsBusy && DateTime.Now < until; Thread.Sleep(20))
-                Application.DoEvents();
-            for (int i = 0; i < 10; i++) { Application.DoEvents(); Thread.Sleep(10); }
         }
 
         /// <summary>The window shown, set to download the given logs into dir without opening them.</summary>
@@ -103,9 +88,7 @@ namespace SyroLin.Tests
                 int before = detector.Output.Count;
                 // cancelled while connecting: the jobs the connection callback queued never run
                 Call(form, "DownloadButtonClick", form, EventArgs.Empty);
-                Call(form, "CancelButtonClick", form, EventArgs.Empty);
-                WaitFor(form);
-                Assert.Equal("Cancelled", Field<Control>(form, "resultBar").Text);
+                Assert.Equal("Cancelled", Run(form, "CancelButtonClick"));
                 Assert.Empty(Directory.GetFiles(dir));
                 Assert.True(Field<Button>(form, "downloadButton").Visible);
                 Assert.True(SpinWait.SpinUntil(() => detector.Output.Last().Contains("exit IR mode"), 3000));
@@ -143,12 +126,10 @@ namespace SyroLin.Tests
         public void SgcEventLogGoesToACsv()
         {
             var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "syrolin-sgc-" + Guid.NewGuid().ToString("N").Substring(0, 8))).FullName;
-            var form = ShowForm(dir, 0);
+            var form = LogDownloadTests.ShowForm(dir, 0);
             try
             {
-                Call(form, "DownloadButtonClick", form, EventArgs.Empty);
-                WaitFor(form);
-                Assert.Equal("Log Successfully Downloaded", Field<Control>(form, "resultBar").Text);
+                Assert.Equal("Log Successfully Downloaded", Run(form, "DownloadButtonClick"));
                 var csv = Directory.GetFiles(dir).Single();
                 Assert.Matches(@"SH10000123_LOG_\d{12}\.csv$", csv);
                 var lines = File.ReadAllLines(csv);

@@ -1,13 +1,10 @@
 using System;
-using System.Configuration;
-using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DALRERIX.Config.Interfaces;
-using DALRERIX.Controls;
 using Xunit;
+using static SyroLin.Tests.Ui;
 using Ids = IrCom.Commands.Response.IdentifyResponse.Ids;
 
 namespace SyroLin.Tests
@@ -19,47 +16,13 @@ namespace SyroLin.Tests
     [Collection("Detector")]
     public class MainWindowIrTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
         class StandIn : DetectorFixture
         {
             public StandIn(byte id, string serial, byte sensors) : base(id, serial, "2.3", sensors) { }
         }
 
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-        static object Call(object o, string name, params object[] args) =>
-            o.GetType().GetMethods(Any).Single(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
-        static ApplicationSettingsBase Settings =>
-            (ApplicationSettingsBase)typeof(SyroLinForm).Assembly.GetType("SyroLin.Properties.Settings").GetProperty("Default").GetValue(null);
-
-        static SyroLinForm ShowForm()
-        {
-            // the worker's completion must come back to this thread, as in the program
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            var form = new SyroLinForm("test");
-            form.Show();
-            Application.DoEvents();
-            return form;
-        }
-
-        // Clicks a handler and pumps messages until the job is over; returns the result bar text.
-        static string Run(SyroLinForm form, string handler)
-        {
-            Call(form, handler, form, EventArgs.Empty);
-            var worker = Field<System.ComponentModel.BackgroundWorker>(form, "irBgWorker");
-            var timer = Stopwatch.StartNew();
-            do { Application.DoEvents(); Thread.Sleep(20); }
-            while ((worker.IsBusy || form.UseWaitCursor) && timer.ElapsedMilliseconds < 60000);
-            return Field<ProgressBarLabel>(form, "resultBar").Text;
-        }
-
         // The stand-in's lines arrive asynchronously: waits a little for one that holds text.
-        static bool Seen(DetectorFixture det, string text)
-        {
-            var timer = Stopwatch.StartNew();
-            while (!det.Output.Any(l => l.Contains(text)) && timer.ElapsedMilliseconds < 3000) Thread.Sleep(20);
-            return det.Output.Any(l => l.Contains(text));
-        }
+        static bool Seen(DetectorFixture det, string text) => SpinWait.SpinUntil(() => det.Output.Any(l => l.Contains(text)), 3000);
 
         [Theory]
         [InlineData(Ids.SingleGasClip, "SGC0001", 0x01)]
@@ -106,7 +69,7 @@ namespace SyroLin.Tests
                     // the licence gate: only lOpt opens the buttons
                     Call(form, "FactoryModeUpdate");
                     Assert.False(Field<Button>(form, "powerDownButton").Visible);
-                    form.GetType().GetField("lOpt", Any).SetValue(form, 6);
+                    SetField(form, "lOpt", 6);
                     Call(form, "FactoryModeUpdate");
                     Assert.True(Field<Button>(form, "silentModeOnButton").Visible);
 
@@ -169,7 +132,7 @@ namespace SyroLin.Tests
                 Assert.Equal(64, pcId.Length);
                 settings.Reload();
                 Assert.Equal(key, settings["License"]);
-                Assert.Equal(0, Convert.ToInt32(form.GetType().GetField("lOpt", Any).GetValue(form)));
+                Assert.Equal(0, Convert.ToInt32(Field<object>(form, "lOpt")));
                 Assert.False(Field<Button>(form, "powerDownButton").Visible);
             }
             finally

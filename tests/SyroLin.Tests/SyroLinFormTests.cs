@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DALRERIX.Config.Interfaces;
 using DALRERIX.Config.Utils;
 using Xunit;
+using static SyroLin.Tests.Ui;
 using Ids = IrCom.Commands.Response.IdentifyResponse.Ids;
 
 namespace SyroLin.Tests
@@ -19,23 +18,6 @@ namespace SyroLin.Tests
     /// </summary>
     public class SyroLinFormTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-        static void SetField(object o, string name, object value) => o.GetType().GetField(name, Any).SetValue(o, value);
-        static object Call(object o, string name, params object[] args) =>
-            o.GetType().GetMethods(Any).Single(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
-        static ApplicationSettingsBase Settings =>
-            (ApplicationSettingsBase)typeof(SyroLinForm).Assembly.GetType("SyroLin.Properties.Settings").GetProperty("Default").GetValue(null);
-
-        static SyroLinForm ShowForm()
-        {
-            var form = new SyroLinForm("test");
-            form.Show();
-            Application.DoEvents();
-            return form;
-        }
-
         // Every value a user can set, by control name.
         static Dictionary<string, string> Snapshot(Control root)
         {
