@@ -511,7 +511,7 @@ namespace SyroLin
 
                     // The time is formatted with dashes instead of colons, because colons are not
                     // allowed in file names.
-                    returnfile = certDestTextBox.Text + "\\" + serialNumberSafe + " " + DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss");
+                    returnfile = Path.Combine(certDestTextBox.Text, serialNumberSafe + " " + DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss"));
 
                     using (
                         var writer =

@@ -846,7 +846,7 @@ namespace SyroLin
             this.selfTestLockCheckbox.UseVisualStyleBackColor = true;
             this.selfTestLockCheckbox.Name = "selfTestLockCheckbox";
             this.label10.Location = new Point(378, 90);
-            this.label10.Size = new Size(128, 17);
+            this.label10.Size = new Size(98, 17);
             this.label10.Text = "User Message";
             this.label10.Name = "label10";
             this.bumpIntervalLel.Location = new Point(2, 154);
@@ -2260,7 +2260,7 @@ namespace SyroLin
             this.sensorMinH2s.Minimum = -3276.8M;
             this.sensorMinH2s.Name = "sensorMinH2s";
             this.label9.Location = new Point(378, 24);
-            this.label9.Size = new Size(128, 17);
+            this.label9.Size = new Size(98, 17);
             this.label9.Text = "Firmware";
             this.label9.Name = "label9";
             this.codeProtect.Location = new Point(378, 45);
@@ -2700,7 +2700,7 @@ namespace SyroLin
             this.advPanelSgc.Size = new Size(630, 72);
             this.advPanelSgc.Name = "advPanelSgc";
             this.label8.Location = new Point(378, 2);
-            this.label8.Size = new Size(128, 17);
+            this.label8.Size = new Size(98, 17);
             this.label8.Text = "Serial Number";
             this.label8.Name = "label8";
             this.sgcHideBumpLed.Location = new Point(378, 23);
@@ -3058,12 +3058,12 @@ namespace SyroLin
             this.sgcSensorType.Name = "sgcSensorType";
             this.sgcSensorType.SelectedIndexChanged += new System.EventHandler(this.SgcSensorTypeChanged);
             this.typeLabel.Location = new Point(378, 46);
-            this.typeLabel.Size = new Size(128, 17);
+            this.typeLabel.Size = new Size(98, 17);
             this.typeLabel.Text = "Type";
             this.typeLabel.Visible = false;
             this.typeLabel.Name = "typeLabel";
             this.sgcSensorTypeLabel.Location = new Point(378, 68);
-            this.sgcSensorTypeLabel.Size = new Size(128, 17);
+            this.sgcSensorTypeLabel.Size = new Size(98, 17);
             this.sgcSensorTypeLabel.Text = "Sensor Type";
             this.sgcSensorTypeLabel.Name = "sgcSensorTypeLabel";
             this.toolStripMenuItem7.Text = "Download &Logs...";

@@ -108,6 +108,8 @@ namespace SyroLin.Tests
                 Assert.IsType<MgcPump>(read);
                 Assert.Equal("P4SE123456", read.Serial);
                 Assert.Equal(pump.Generate(), read.Generate());
+                File.WriteAllText(file, "not a configuration");
+                Assert.Null(ConfigFile.Parse(file));
             }
             finally
             {

@@ -118,6 +118,9 @@ namespace SyroLin.Tests
                 FormUtils.GeometryFromString(geometry, restored);
                 Assert.Equal(new Rectangle(30, 40, 320, 240), restored.Bounds);
                 Assert.Equal(FormStartPosition.Manual, restored.StartPosition);
+                restored.MinimumSize = new Size(410, 550);
+                FormUtils.GeometryFromString(geometry, restored);
+                Assert.Equal(new Rectangle(30, 40, 410, 550), restored.Bounds);
             }
         }
 

@@ -10,7 +10,8 @@ namespace DALRERIX.Config.Utils
     public static class ConfigFile
     {
         /// <summary>
-        /// The detector saved in the file; null when the file holds no id.
+        /// The detector saved in the file; null when the file is not an id followed by exactly
+        /// that detector's image.
         /// </summary>
         public static IDetector Parse(string fileName)
         {
@@ -18,6 +19,8 @@ namespace DALRERIX.Config.Utils
             if (data.Length < 1)
                 return null;
             IDetector detector = Detector.IDetectorFromId(data[0]);
+            if (data.Length - 1 != detector.Generate().Length)
+                return null;
             var image = new byte[data.Length - 1];
             Array.Copy(data, 1, image, 0, image.Length);
             detector.Parse(image);

@@ -76,7 +76,6 @@ namespace Detector
                 Put(16, Encoding.ASCII.GetBytes(serial.PadRight(10, '\0').Substring(0, 10)));  // SgcUnit.Serial
                 memory[15] = 0x80;                                                             // SgcUnit.Hibernate: can hibernate
                 memory[34] = HardwareRev;
-                memory[35] = FirmwareTenths;
                 Put(36, BitConverter.GetBytes(2u * 365 * 24 * 3600));                          // LifeRemainingSec
                 Put(48, BitConverter.GetBytes((ushort)Logs.SgcEventCount));                    // AlarmCount
                 memory[64 + 21] = (byte)(sensors & 0x07);                                      // SgcGas.SensorTypeRaw: H2S 1, CO 2, O2 4
@@ -84,10 +83,12 @@ namespace Detector
             }
             else
             {
-                Put(UnitAddress + 128, Encoding.ASCII.GetBytes(serial.PadRight(10, '\0').Substring(0, 10)));  // MgcUnit.Serial
+                // MgcUnit.Serial at 128, MgcPumpUnit.Serial and MgcSimpleUnit.Serial at 96
+                Put(UnitAddress + (Id == 7 || Id == 8 ? 96u : 128u), Encoding.ASCII.GetBytes(serial.PadRight(10, '\0').Substring(0, 10)));
                 ushort[] span = { 250, 1000, 209, 500 };
                 for (int g = 0; g < 4; g++) Put(GasAddress(g) + 10, BitConverter.GetBytes(span[g]));      // SpanGasRaw
             }
+            PutFirmware();
         }
 
         public bool IsSgc => Id == 0 || Id == 1 || Id == 2 || Id == 3 || Id == 4 || Id == 5 || Id == 10;
@@ -98,6 +99,16 @@ namespace Detector
         public bool HasSensor(int n) => IsSgc ? n == 0 : (Sensors & (1 << n)) != 0;
 
         private void Put(uint address, byte[] data) => Buffer.BlockCopy(data, 0, memory, (int)address, data.Length);
+
+        /// <summary>
+        /// The firmware version in the unit block: SgcUnit tenths at 35; the MGC family's FwVersionBytes
+        /// (major, minor, 0) at 192, the simple clip's at 160.
+        /// </summary>
+        private void PutFirmware()
+        {
+            if (IsSgc) memory[35] = FirmwareTenths;
+            else Put(UnitAddress + (Id == 8 ? 160u : 192u), new[] { (byte)(FirmwareTenths / 10), (byte)(FirmwareTenths % 10), (byte)0 });
+        }
 
         public void LoadMemory()
         {
@@ -420,7 +431,7 @@ namespace Detector
                 return new[] { ERR };
             }
             FirmwareTenths = version;
-            if (IsSgc) memory[35] = version;
+            PutFirmware();
             Log(0x11, $"upgrade: {image.Length} bytes, firmware now {version / 10.0:0.0}");
             return new[] { ACK };
         }

@@ -21,7 +21,8 @@ namespace DALRERIX.Utilities
 
 		/// <summary>
 		/// A null, empty or unreadable string leaves the form as it is. A window that would lie
-		/// off every screen is moved to the primary screen's corner.
+		/// off every screen is moved to the primary screen's corner; the size is kept at least the
+		/// form's MinimumSize.
 		/// </summary>
 		public static void GeometryFromString(string s, Form f)
 		{
@@ -35,6 +36,7 @@ namespace DALRERIX.Utilities
 			var bounds		=new Rectangle(numbers[0], numbers[1], numbers[2], numbers[3]);
 			if(bounds.Width <= 0 || bounds.Height <= 0)
 				return;
+			bounds.Size			=new Size(Math.Max(bounds.Width, f.MinimumSize.Width), Math.Max(bounds.Height, f.MinimumSize.Height));
 			if(!Screen.AllScreens.Any(screen => screen.WorkingArea.IntersectsWith(bounds)))
 				bounds.Location		=Screen.PrimaryScreen.WorkingArea.Location;
 
