@@ -70,6 +70,19 @@ namespace SyroLin.Tests
             Assert.Equal(generated, ((IDetector)((ICloneable)detector).Clone()).Generate());
         }
 
+        [Theory]
+        [InlineData(0)]
+        [InlineData(6)]
+        [InlineData(7)]
+        [InlineData(8)]
+        [InlineData(10)]
+        public void CsvRowsHaveOneValueUnderEachHeaderColumn(byte id)
+        {
+            IDetector detector = Detector.IDetectorFromId(id);
+            foreach (var block in new IConfig[] { detector.Unit }.Concat(detector.Gas))
+                Assert.Equal(block.Header().Split(',').Length, block.ToString().Split(',').Length);
+        }
+
         [Fact]
         public void DetectorFromIdMapsEachId()
         {

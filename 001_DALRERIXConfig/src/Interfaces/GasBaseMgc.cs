@@ -80,17 +80,13 @@ namespace DALRERIX.Config.Interfaces
             s.Append("Options,");
             s.Append("AlarmTwa,AlarmStel,AlarmLow,AlarmHigh,");
             s.Append("SpanGas,SensorBase,CalIntervalDays,BumpIntervalDays,StelIntervalMins,TwaIntervalHours,");
-            s.Append("Future1,");
             s.Append("TempCompSpan[0],TempCompSpan[1],TempCompSpan[2],TempCompZero[0],TempCompZero[1],TempCompZero[2],");
             s.Append("SensorGain,MinSensitivity,MinZeroAdc,MaxZeroAdc,AdcMaxCount,AdcMaxMv,");
             s.Append("SensorMax,ScaleFactor,DeadZoneZeroNeg,DeadZoneZeroPosMin,DeadZoneZeroPosMax,DeadZoneZeroPercent,DeadZoneSpan,");
             s.Append("SpanTimeS,SelfTestFailLimit,SelfTestIntervalS,");
-            s.Append("Future2,");
             s.Append("CrossSensH2s,CrossSensCo,CrossSensO2,CrossSensLel,");
             s.Append("Zero,Span,Sensitivity,Tau,LastCal,LastBump,");
-            s.Append("CalAttempt,LastTau,LastSensitivity,");
-            s.Append("Future3,");
-            s.Append("Future4");
+            s.Append("CalAttempt,LastTau,LastSensitivity");
 
             return s.ToString();
         }

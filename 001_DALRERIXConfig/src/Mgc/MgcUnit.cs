@@ -506,8 +506,8 @@ namespace DALRERIX.Config.Mgc
 
             // msgs and beep/flash (local options)
             sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6},",
-                            UserMsgTop,
-                            UserMsgBot,
+                            UserMsgTop.Replace(',', '|'),
+                            UserMsgBot.Replace(',', '|'),
                             ConfBeepIntervalS,
                             ConfFlashIntervalS,
                             Language,
@@ -552,11 +552,7 @@ namespace DALRERIX.Config.Mgc
             sb.Append("UnitOptions,");
 
             // local options
-            sb.Append("UserMsgTop,UserMsgBot,ConfBeepIntervalS,ConfFlashIntervalS,Language,LelByVol");
-            // Header does not list one column per ToString value. For example it has no comma
-            // after LelByVol and includes _Future columns that ToString never writes, so the
-            // columns do not line up one to one.
-            sb.Append("_Future1,");
+            sb.Append("UserMsgTop,UserMsgBot,ConfBeepIntervalS,ConfFlashIntervalS,Language,LelByVol,ActivityLedPeriod,");
 
             // serial number etc
             sb.Append("SerialAscii,Spacer,KillDate,");
@@ -565,15 +561,12 @@ namespace DALRERIX.Config.Mgc
             sb.Append("Bat20,Bat0,Bat-10,Bat-20,");
 
             // Debug Level
-            sb.Append("_Future2,");
             sb.Append("DebugLevel,");
 
             sb.Append("FwVersionStr,PowerOffFlag,");
 
             // log offsets
             sb.Append("EventLogOffset,BumpLogOffset,CalLogOffset,DummyLog,DataLogOffset,DataLogOffsetOldest,DataLogOffsetLast,");
-
-            sb.Append("_Future3,");
 
             // Totals
             sb.Append("TotalAlarmDuration,PowerAvgDuration,NumPowerOns,NumBatteryShutdowns,");

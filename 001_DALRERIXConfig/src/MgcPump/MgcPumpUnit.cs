@@ -97,7 +97,7 @@ namespace DALRERIX.Config.MgcPump
 
             //Messaging
             sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6},",
-                                                UserMsgTop, UserMsgBot,
+                                                UserMsgTop.Replace(',', '|'), UserMsgBot.Replace(',', '|'),
                                                 ConfBeepIntervalS, ConfFlashIntervalS, Language, LelByVolAt500Lel, activityLedPeriod);
             
 

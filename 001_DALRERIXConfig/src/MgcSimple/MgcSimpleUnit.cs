@@ -560,15 +560,15 @@ namespace DALRERIX.Config.MgcSimple
             // stays in one CSV column.
             sb.AppendFormat("{0},", UnitOptions.ToString().Replace(',', '|'));
             // The message strings still carry their NUL padding into the line.
-            sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6},", UserMsgTop, UserMsgBot, ConfBeepIntervalS, ConfFlashIntervalS, Language, LelByVolAt500Lel, activityLedPeriod);
+            sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6},", UserMsgTop.Replace(',', '|'), UserMsgBot.Replace(',', '|'), ConfBeepIntervalS, ConfFlashIntervalS, Language, LelByVolAt500Lel, activityLedPeriod);
 
-            sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},", Serial, KillDate, LifeRemainS, BatRemainS, DepassivationPeriodS, DepassivationDurationMs, MipexErrRateLowPRetry, MipexErrRateHighPRetry, MipexErrRateConsecutiveRate, MipexErrRateLowPRateMax, MipexErrRateHighPRateMax, MipexErrRateConsecutiveRateMax);
+            sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},", Serial, KillDate, LifeRemainS, BatRemainS, DepassivationPeriodS, DepassivationDurationMs, MipexErrRateLowPRetry, MipexErrRateHighPRetry, MipexErrRateConsecutiveRate, MipexErrRateLowPRateMax, MipexErrRateHighPRateMax, MipexErrRateConsecutiveRateMax);
             sb.AppendFormat("{0},", DebugLevel[0]);
             sb.AppendFormat("{0},{1},", FwVersion, PowerOffFlag);
-            sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6},", EventLogOffset, BumpLogOffset, CalLogOffset, DataLogOffset, DataLogOffsetOldest, DataLogOffsetLast);
+            sb.AppendFormat("{0},{1},{2},{3},{4},{5},", EventLogOffset, BumpLogOffset, CalLogOffset, DataLogOffset, DataLogOffsetOldest, DataLogOffsetLast);
             sb.AppendFormat("{0},{1},", OffTime, LastKnownTime); 
             sb.AppendFormat("{0},{1},{2},{3},{4},{5},", TotalAlarmDuration, TotalRunTime, TotalStorageTimeS, TotalBacklightTime, TotalIrTime, TotalMaintLedTime);  
-            sb.AppendFormat("{0},{1},{2},{3}", TempTimeLessThanNeg20, TempTimeNeg20to0, TempTime0to40, TempTime40Plus);     
+            sb.AppendFormat("{0},{1},{2},{3},", TempTimeLessThanNeg20, TempTimeNeg20to0, TempTime0to40, TempTime40Plus);     
             sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6}", NumPowerOns, NumUnexpectedPowerCycles, NumBumps, NumEvents, NumCalibrations, TempMinC, TempMaxC);    
        
             return sb.ToString();
@@ -584,19 +584,19 @@ namespace DALRERIX.Config.MgcSimple
 			//remember this must match the order of config and log
             sb.Append("UnitOptions,");
 
-            sb.Append("UserMsgTop,UserMsgBot,ConfBeepIntervalS,ConfFlashIntervalS,Language,LelByVolAt500Lel,ActivityLedPeriod"); //remember  _future1 is skipped
+            sb.Append("UserMsgTop,UserMsgBot,ConfBeepIntervalS,ConfFlashIntervalS,Language,LelByVolAt500Lel,ActivityLedPeriod,"); //remember  _future1 is skipped
 
-			sb.Append("SerialAscii,KillDate,LifeRemainS,BatRemainS,DepassivationPeriodS,DepassivationDurationMs,MipexErrRateLowPRetry, MipexErrRateHighPRetry, MipexErrRateConsecutiveRate, MipexErrRateLowPRateMax, MipexErrRateHighPRateMax, MipexErrRateConsecutiveRateMax"); //remember _future2 is skipped
+			sb.Append("SerialAscii,KillDate,LifeRemainS,BatRemainS,DepassivationPeriodS,DepassivationDurationMs,MipexErrRateLowPRetry, MipexErrRateHighPRetry, MipexErrRateConsecutiveRate, MipexErrRateLowPRateMax, MipexErrRateHighPRateMax, MipexErrRateConsecutiveRateMax,"); //remember _future2 is skipped
 
 			sb.Append("DebugLevel,");
 
             sb.Append("FwVersionStr,PowerOffFlag,"); //remember  _future3 is skipped
             sb.Append("EventLogOffset,BumpLogOffset,CalLogOffset,DataLogOffset,DataLogOffsetOldest,DataLogOffsetLast,");
-            sb.Append("OffTime,LastKnownTime");
+            sb.Append("OffTime,LastKnownTime,");
 			sb.Append("TotalAlarmDuration,TotalRunTime,TotalStorageTimeS,TotalBacklightTimeS,TotalIrTime,TotalMaintLedTime,");
-			sb.Append("Temp<-20,Temp-20_0,Temp0_40,Temp>40");
-			sb.Append("NumPowerOns,NumBatteryShutdowns,NumUnexpectedShutdowns,");
-			sb.Append("NumBumps,NumUnexpectedPowerCycles,NumBumps,NumEvents,NumCalibrations,TempMinC,TempMaxC");	    
+			sb.Append("Temp<-20,Temp-20_0,Temp0_40,Temp>40,");
+			sb.Append("NumPowerOns,NumUnexpectedPowerCycles,");
+			sb.Append("NumBumps,NumEvents,NumCalibrations,TempMinC,TempMaxC");	    
             
             return sb.ToString();            
         }

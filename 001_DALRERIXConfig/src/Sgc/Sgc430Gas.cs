@@ -594,7 +594,7 @@ namespace DALRERIX.Config.Sgc
         public override string ToString()
         {
             var sb = new System.Text.StringBuilder();
-            // The columns follow the first sixteen names in Header, in the same order.
+            // The columns follow the names in Header, in the same order.
             sb.AppendFormat("{0},{1},{2},{3},",
                 AlarmHigh,
                 AlarmLow,
@@ -616,6 +616,7 @@ namespace DALRERIX.Config.Sgc
                 Sensitivity,
                 Tau
                 );
+            sb.AppendFormat("{0},{1},{2},{3}", LastCal, LastPeak, MinSpan, LastBump);
 
             return sb.ToString();
         }

@@ -176,10 +176,6 @@ namespace DALRERIX.Config.Sgc
 
         #region ToString() and Header()
 
-        /// <summary>
-        /// The CSV row stops at Tau and has no values for the last four Header columns (LastCal,
-        /// LastPeak, MinSpan, LastBump).
-        /// </summary>
         public override string ToString()
         {
             var sb = new StringBuilder();
@@ -187,6 +183,7 @@ namespace DALRERIX.Config.Sgc
             sb.AppendFormat("{0},{1},{2},{3},{4},", SensorType, DeadZone, SpanGas, SensorMax, SensorBase);
             sb.AppendFormat("{0},{1},{2},{3},{4},{5},{6},",
                 _TempCompSpan0, _TempCompSpan1, _TempCompSpan2, Zero, Span, Sensitivity, Tau);
+            sb.AppendFormat("{0},{1},{2},{3}", LastCal, LastPeak, MinSpan, LastBump);
             return sb.ToString();
         }
 
