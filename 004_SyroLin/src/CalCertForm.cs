@@ -148,9 +148,10 @@ namespace SyroLin
         /// </summary>
         private void FormClosingEvent(object sender, FormClosingEventArgs e)
         {
-            // The form is hidden rather than closed, so this instance and its workers can be shown
-            // again. Settings are saved on every hide.
-            e.Cancel = true;
+            // Closed by the user, the form is hidden rather than closed, so this instance and its
+            // workers can be shown again; an application exit or a shutdown goes ahead. Settings
+            // are saved on every hide.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             Hide();
             SaveSettings();
         }
@@ -417,10 +418,6 @@ namespace SyroLin
                     gasnumber++;
                 }
             }
-
-            // The temporary .cal.bin file is deleted once the checks finish, whether they passed
-            // or failed.
-            CalCertFormClose(filename);
         }
 
         private void CertLogParseBgWorkerProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -432,6 +429,9 @@ namespace SyroLin
 
         private void CertLogParseBgWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // The temporary .cal.bin file is deleted once the checks finish, whether they passed,
+            // failed or threw, and the settings are saved here on the UI thread.
+            CalCertFormClose(LogFileName + ".cal.bin");
             if (e.Cancelled)
             {
                 SetCalCertProgressText("Cancelled");
@@ -458,14 +458,20 @@ namespace SyroLin
                 };
 
                 // The print dialog is shown even if the save dialog was cancelled. The document is
-                // closed only after printing.
-                if (save.ShowDialog() == DialogResult.OK)
+                // closed after printing, or when saving or printing throws.
+                try
                 {
-                    word_doc.Save(save.FileName);
-                }
+                    if (save.ShowDialog() == DialogResult.OK)
+                    {
+                        word_doc.Save(save.FileName);
+                    }
 
-                word_doc.PrintWithDialog();
-                word_doc.Close();
+                    word_doc.PrintWithDialog();
+                }
+                finally
+                {
+                    word_doc.Close();
+                }
 
                 SetCalCertProgressText("Calibration Certificate Successfully Created");
                 calCertResultBar.Value = 100;
@@ -544,6 +550,9 @@ namespace SyroLin
                 }
                 catch (Exception) 
                 {
+                    // A partly written file is not left behind.
+                    if (returnfile != null && File.Exists(returnfile + ".cal.bin"))
+                        File.Delete(returnfile + ".cal.bin");
                     SetCalCertProgressText("Could not save file");
                     return null;
                 }
@@ -559,10 +568,9 @@ namespace SyroLin
             sb.Append('v');
             sb.Append(id.FirmwareRevisionStr);
             sb.Append(Environment.NewLine);
-            // UserMsg must hold at least two lines. With fewer, productLines[1] throws, and
-            // WriteBin reports "Could not save file".
+            // A one-line UserMsg (the single-gas units') leaves the second part empty.
             string[] productLines = det.Unit.UserMsg.Split(new[] { Environment.NewLine }, StringSplitOptions.None); // split product number and ama number code
-            sb.AppendFormat("{0} {1} {2}", id.SerialNumber, productLines[0], productLines[1]);
+            sb.AppendFormat("{0} {1} {2}", id.SerialNumber, productLines[0], productLines.Length > 1 ? productLines[1] : "");
             sb.Append(Environment.NewLine);
             sb.Append(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             sb.Append(Environment.NewLine);

@@ -162,9 +162,9 @@ namespace SyroLin
 
         private void FormClosingEvent(object sender, FormClosingEventArgs e)
         {
-            // The close is cancelled and the form only hidden, so the same instance stays alive
-            // and settings are saved on every close.
-            e.Cancel = true;
+            // A close by the user is cancelled and the form only hidden, so the same instance stays
+            // alive; an application exit or a shutdown goes ahead. Settings are saved on every close.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             Hide();
             SaveSettings();
         }

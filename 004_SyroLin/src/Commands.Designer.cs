@@ -81,7 +81,7 @@ namespace SyroLin
 			// exitButton
 			// 
 			this.exitButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.exitButton.Location = new System.Drawing.Point(175, 105);
+			this.exitButton.Location = new System.Drawing.Point(203, 47);
 			this.exitButton.Name = "exitButton";
 			this.exitButton.Size = new System.Drawing.Size(75, 23);
 			this.exitButton.TabIndex = 7;

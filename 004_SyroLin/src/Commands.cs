@@ -140,9 +140,9 @@ namespace SyroLin
 		}
 		private void FormClosingEvent(object sender, FormClosingEventArgs e)
 		{
-			// Closing only hides the form, so the same instance and its worker survive. Settings
-			// are saved on every close.
-			e.Cancel = true;
+			// Closing by the user only hides the form, so the same instance and its worker survive;
+			// an application exit or a shutdown goes ahead. Settings are saved on every close.
+			e.Cancel = e.CloseReason == CloseReason.UserClosing;
 			Hide();
 			SaveSettings();
 		}
@@ -152,8 +152,10 @@ namespace SyroLin
 		}
         private void UpdateButtonState()
         {
-			// Only Write needs an existing file, because Read creates or overwrites it.
-			writeButton.Enabled = File.Exists(fileTextBox.Text);
+			// Only Write needs an existing file, because Read creates or overwrites it. Neither
+			// starts while a transfer runs.
+			readButton.Enabled = !irBgWorker.IsBusy;
+			writeButton.Enabled = !irBgWorker.IsBusy && File.Exists(fileTextBox.Text);
 		}
 
         private void SendCommandButtonClick(object sender, EventArgs e)
@@ -414,7 +416,7 @@ namespace SyroLin
             Byte[] bytes;
 		    try
 		    {
-                using (var reader = new BinaryReader(File.Open(fileTextBox.Text, FileMode.Open)))
+                using (var reader = new BinaryReader(File.Open(fileTextBox.Text, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 {
                     //only load memory length bytes
                     bytes = reader.ReadBytes((int) Math.Min(memLengthNumericUpDown.Value, reader.BaseStream.Length));
@@ -441,6 +443,7 @@ namespace SyroLin
         {
             UseWaitCursor = true;
             cancelButton.Enabled = true;
+            readButton.Enabled = writeButton.Enabled = false;
             resultBar.Value = 0;
             SetProgressSuccess();
             SetProgressText( "Establishing connection..." );

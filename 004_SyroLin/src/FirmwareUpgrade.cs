@@ -236,45 +236,57 @@ namespace SyroLin
             }
             else
             {
-                using (BinaryReader reader = new BinaryReader(new FileStream(fwImageTextBox.Text, FileMode.Open, FileAccess.Read)))
+                try
                 {
-                    try
+                    using (BinaryReader reader = new BinaryReader(new FileStream(fwImageTextBox.Text, FileMode.Open, FileAccess.Read)))
                     {
-                        // Connecting and identifying here, on the UI thread, must come before the
-                        // lookup below so it matches the detector that is actually connected.
-                        _irWorker.irHost.EstablishConnection();
-                        _irWorker.irHost.Identify();
-
-                        // Exactly one entry must match the connected detector's Id; none or
-                        // several throws InvalidOperationException out of this click handler.
-                        var curr = DfwImage.dfwHelpers.Single(x => x.Id == _irWorker.Id);
-                        // Replacing FwImage with the matched entry means StartIrBackground and
-                        // IrConnectionCheck use this detector's Id and revision, not the
-                        // container's.
-                        FwImage = curr.Irfwimage;
-                        byte[] fwImage = new byte[curr.ImageSize];
-
-                        // Copies only this detector's image, ImageSize bytes starting at
-                        // StartAddress in the file.
-                        reader.BaseStream.Position = curr.StartAddress;
-                        reader.Read(fwImage, 0, (int)curr.ImageSize);
-
-                        jobs = new List<IrWorkerJob>
+                        try
                         {
-                            new IrWorkerJob(_irWorker.FirmwareUpgradeWorker, null, fwImage)
-                        };
-                        reader.Close();
-                    }
-                    catch (IrCom.IrException)
-                    {
-                        throw;
-                    }
-                    finally
-                    {
-                        reader.Close();
+                            // Connecting and identifying here, on the UI thread, must come before the
+                            // lookup below so it matches the detector that is actually connected.
+                            _irWorker.irHost.EstablishConnection();
+                            _irWorker.irHost.Identify();
+
+                            // Exactly one entry must match the connected detector's Id; none or
+                            // several throws InvalidOperationException, shown as a failure below.
+                            var curr = DfwImage.dfwHelpers.Single(x => x.Id == _irWorker.Id);
+                            // Replacing FwImage with the matched entry means StartIrBackground and
+                            // IrConnectionCheck use this detector's Id and revision, not the
+                            // container's.
+                            FwImage = curr.Irfwimage;
+                            byte[] fwImage = new byte[curr.ImageSize];
+
+                            // Copies only this detector's image, ImageSize bytes starting at
+                            // StartAddress in the file.
+                            reader.BaseStream.Position = curr.StartAddress;
+                            reader.Read(fwImage, 0, (int)curr.ImageSize);
+
+                            jobs = new List<IrWorkerJob>
+                            {
+                                new IrWorkerJob(_irWorker.FirmwareUpgradeWorker, null, fwImage)
+                            };
+                            reader.Close();
+                        }
+                        catch (IrCom.IrException)
+                        {
+                            throw;
+                        }
+                        finally
+                        {
+                            reader.Close();
+                        }
                     }
                 }
-
+                catch (Exception ex)
+                {
+                    // No single entry for this detector, or the file or the connection failed:
+                    // nothing is started, and the failure is shown.
+                    SetProgressFail();
+                    resultBar.Value = 100;
+                    SetProgressText(ex.Message);
+                    IrBackgroundFinished();
+                    return;
+                }
             }
 
             StartIrBackground(jobs);
@@ -292,9 +304,10 @@ namespace SyroLin
         }
         private void FormClosingEvent(object sender, FormClosingEventArgs e)
         {
-            // Closing is cancelled and the window only hidden, so the same instance can be shown
-            // again with its state; settings are saved on every close.
-            e.Cancel = true;
+            // Closing by the user is cancelled and the window only hidden, so the same instance can
+            // be shown again with its state; an application exit or a shutdown goes ahead. Settings
+            // are saved on every close.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             Hide();
             SaveSettings();
         }
@@ -320,6 +333,13 @@ namespace SyroLin
         {
             FwVersion currFw = FwVersion.Parse(_irWorker.irHost.Identity.FirmwareRevisionStr);
             FwVersion upgradeFw = FwVersion.Parse(FwImage.FirmwareRev);
+
+            if (IrWorker.IsMgcFamily(arg.Client))
+            {
+                // Index 0 makes the set-time job run before the upgrade job.
+                arg.Jobs.Insert(0, new IrWorkerJob(_irWorker.IrCmdSetTime, null, null));
+            }
+
             if (currFw == null || upgradeFw == null) return;
 
             if (upgradeFw.VersionHex < currFw.VersionHex)
@@ -341,12 +361,6 @@ namespace SyroLin
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Exclamation);
                 throw new IrException(@"Detector firmware already upgraded");
-            }
-
-            if (IrWorker.IsMgcFamily(arg.Client))
-            {
-                // Index 0 makes the set-time job run before the upgrade job.
-                arg.Jobs.Insert(0, new IrWorkerJob(_irWorker.IrCmdSetTime, null, null));
             }
         }
 

@@ -183,7 +183,6 @@ namespace SyroLin
                     this.Status = "Done!";
                 }
             }
-            Active = false;
         }
 
         public void FirmwareUpgradeWorker (IrWorker worker)
@@ -253,9 +252,8 @@ namespace SyroLin
                         catch (IrCom.IrException ex1)
                         {
                             this.irHost.CloseDevice();
+                            throw (ex);
                         }
-
-                        throw (ex);
                     }
                 }
 

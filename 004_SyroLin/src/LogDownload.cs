@@ -185,7 +185,9 @@ namespace SyroLin
 
 		private void LogDestinationTextChanged(object sender, EventArgs e)
 		{
-			UpdateButtonState();
+			// While a download or conversion runs the buttons stay in the working state.
+			if (!irBgWorker.IsBusy && !logParseBgWorker.IsBusy)
+				UpdateButtonState();
 		}
 
 		private void ConvertBrowse(object sender, EventArgs e)
@@ -228,7 +230,7 @@ namespace SyroLin
 			{
 				var bin = logFileName;
 				// The .xlsx is written next to the .bin file under the same name.
-				logFileName = logFileName.Replace(".bin", ".xlsx");
+				logFileName = Path.ChangeExtension(logFileName, ".xlsx");
 				parser.ParseLogToExcel(bin, logFileName);
 			}
 			else
@@ -282,9 +284,10 @@ namespace SyroLin
 
 		private void FormClosingEvent(object sender, FormClosingEventArgs e)
 		{
-			// Closing only hides the form so the same instance is reused. Settings are saved on
-			// each hide and restored when the form becomes visible again.
-			e.Cancel = true;
+			// Closing by the user only hides the form so the same instance is reused; an application
+			// exit or a shutdown goes ahead. Settings are saved on each hide and restored when the
+			// form becomes visible again.
+			e.Cancel = e.CloseReason == CloseReason.UserClosing;
 			Hide();
 			SaveSettings();
 		}
@@ -612,9 +615,8 @@ namespace SyroLin
 			str.Append(id.FirmwareRevisionStr);
 			str.Append(System.Environment.NewLine);
 			var lines = det.Unit.UserMsg.Split(new string[] { System.Environment.NewLine }, StringSplitOptions.None);
-			// UserMsg must split into at least two lines. Otherwise the exception is caught in
-			// WriteBin and no file is saved.
-			str.AppendFormat("{0} {1} {2}", id.SerialNumber, lines[0], lines[1]);
+			// A one-line UserMsg (the single-gas units') leaves the second part empty.
+			str.AppendFormat("{0} {1} {2}", id.SerialNumber, lines[0], lines.Length > 1 ? lines[1] : "");
 			str.Append(System.Environment.NewLine);
 			str.Append(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 			str.Append(System.Environment.NewLine);

@@ -198,7 +198,7 @@ namespace SyroLin
 			if (m.Msg == 522 /*WM_MOUSEWHEEL*/)
 			{
 				// mouse is hovering over a window of this thread
-				IntPtr hwnd = WindowFromPoint(new Point((m.LParam.ToInt32() & 0xffff), (m.LParam.ToInt32() >> 16)));
+				IntPtr hwnd = WindowFromPoint(new Point((short)(long)m.LParam, (short)((long)m.LParam >> 16)));
 				// The message is forwarded only to a different window that belongs to this
 				// application. Skipping m.HWnd stops the message from being filtered back into
 				// itself.

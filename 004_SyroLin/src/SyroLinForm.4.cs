@@ -260,9 +260,7 @@ namespace SyroLin
             mgcGasCo.CrossSens = new decimal[] { crossSensH2sCo.Value, crossSensCoCo.Value, crossSensO2Co.Value, crossSensLelCo.Value };
             mgcGasCo.Zero = (ushort)zeroCo.Value;
             mgcGasCo.Span = (ushort)spanCo.Value;
-            // This control value is cast to ushort before assignment, while the other gases assign
-            // it uncast. A value outside 0..65535 throws OverflowException.
-            mgcGasCo.Sensitivity = (ushort)sensitivityCo.Value;
+            mgcGasCo.Sensitivity = sensitivityCo.Value;
             mgcGasCo.Tau = (ushort)tauCo.Value;
             mgcGasCo.Serial = (uint)serialCo.Value;
             mgcGasCo.Revision = (uint)revisionCo.Value;
@@ -612,11 +610,11 @@ namespace SyroLin
                 byte[] temp = new byte[arr.Length];
                 for (uint iItem = 0; iItem < items.Length; iItem++)
                 {
-                    uint val;
-                    // The default uint parse allows leading and trailing spaces, so padded output
-                    // from ArrayTo2dText reads back. It rejects signs and decimals.
-                    if (uint.TryParse(items[iItem], out val))
-                        temp[iItem] = (byte)val;
+                    byte val;
+                    // The default byte parse allows leading and trailing spaces, so padded output
+                    // from ArrayTo2dText reads back. It rejects signs, decimals and values over 255.
+                    if (byte.TryParse(items[iItem], out val))
+                        temp[iItem] = val;
                     else
                         return; 
                 }

@@ -20,8 +20,11 @@ namespace SyroLin.Tests
     [Collection("Detector")]
     public class CalibrateTests : IClassFixture<DetectorFixture>
     {
+        private readonly DetectorFixture detector;
+
         public CalibrateTests(DetectorFixture detector)
         {
+            this.detector = detector;
             Environment.SetEnvironmentVariable("IRCOM_PORT", detector.Port);
         }
 
@@ -56,6 +59,8 @@ namespace SyroLin.Tests
         [Fact]
         public void CalibrationWritesTheSpanGasesAndPasses()
         {
+            // the first status query of sensor 0 gets a bad reply; the one more query carries on
+            detector.Control("corrupt 20 1");
             Assert.Equal(new[] { "Success!", "PASS", "PASS", "PASS", "PASS" }, Calibrate(30, 120, 17.5m, 55));
             Assert.Equal(new ushort[] { 300, 1200, 175, 550 }, SpanGases(6, 10));
         }

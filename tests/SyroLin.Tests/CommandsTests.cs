@@ -62,7 +62,12 @@ namespace SyroLin.Tests
                 Assert.Equal("Success!", Run(form, "WriteButtonClick"));
 
                 Field<TextBox>(form, "fileTextBox").Text = read;
-                Assert.Equal("Success!", Run(form, "ReadButtonClick"));
+                Call(form, "ReadButtonClick", form, EventArgs.Empty);
+                // while the transfer runs neither Read nor Write can start another
+                Assert.False(Field<Button>(form, "readButton").Enabled || Field<Button>(form, "writeButton").Enabled);
+                WaitFor(form);
+                Assert.Equal("Success!", Field<Control>(form, "resultBar").Text);
+                Assert.True(Field<Button>(form, "readButton").Enabled && Field<Button>(form, "writeButton").Enabled);
                 Assert.Equal(data, File.ReadAllBytes(read));
             }
             finally

@@ -37,6 +37,24 @@ namespace SyroLin.Tests
             return image;
         }
 
+        /// <summary>A bundle: table entries (id, start offset) after the header entry, 0xFF ends it.</summary>
+        static byte[] Bundle(params byte[][] images)
+        {
+            var bundle = new MemoryStream();
+            var table = new byte[256];
+            Encoding.ASCII.GetBytes("DFW").CopyTo(table, 0);
+            uint start = 256;
+            for (int i = 0; i < images.Length; i++, start += (uint)images[i - 1].Length)
+            {
+                table[8 * (i + 1)] = images[i][28];
+                BitConverter.GetBytes(start).CopyTo(table, 8 * (i + 1) + 4);
+            }
+            table[8 * (images.Length + 1)] = 0xFF;
+            bundle.Write(table, 0, table.Length);
+            foreach (var image in images) bundle.Write(image, 0, image.Length);
+            return bundle.ToArray();
+        }
+
         string Upgrade(FirmwareUpgrade form, string path, byte[] data)
         {
             File.WriteAllBytes(path, data);
@@ -67,21 +85,7 @@ namespace SyroLin.Tests
                 Assert.Equal("Success!", Upgrade(form, Path.Combine(dir, "mgc.img"), Image(6, 3, 0)));
                 Assert.Equal("3", DetectorVersion());
 
-                // a bundle: table entries (id, start offset) after the header entry, 0xFF ends it
-                var bundle = new MemoryStream();
-                var table = new byte[256];
-                Encoding.ASCII.GetBytes("DFW").CopyTo(table, 0);
-                byte[][] images = { Image(0, 9, 9), Image(6, 3, 1) };
-                uint start = 256;
-                for (int i = 0; i < images.Length; i++, start += (uint)images[i - 1].Length)
-                {
-                    table[8 * (i + 1)] = images[i][28];
-                    BitConverter.GetBytes(start).CopyTo(table, 8 * (i + 1) + 4);
-                }
-                table[8 * (images.Length + 1)] = 0xFF;
-                bundle.Write(table, 0, table.Length);
-                foreach (var image in images) bundle.Write(image, 0, image.Length);
-                Assert.Equal("Success!", Upgrade(form, Path.Combine(dir, "all.dfw"), bundle.ToArray()));
+                Assert.Equal("Success!", Upgrade(form, Path.Combine(dir, "all.dfw"), Bundle(Image(0, 9, 9), Image(6, 3, 1))));
                 Assert.Equal("3.1", DetectorVersion());
             }
             finally
@@ -105,6 +109,9 @@ namespace SyroLin.Tests
                 Assert.Equal("Upgrade Error", Upgrade(form, Path.Combine(dir, "pump.img"), Image(7, 99, 0)));
                 // the single-gas clip's image is refused at the connection
                 Assert.Equal(AppSettings.BAD_COMM_DEV(), Upgrade(form, Path.Combine(dir, "sgc.img"), Image(0, 99, 0)));
+                // a bundle with no image for the MGC: the failure is shown and Upgrade is back
+                Assert.Equal("Sequence contains no matching element", Upgrade(form, Path.Combine(dir, "sgc.dfw"), Bundle(Image(0, 99, 0))));
+                Assert.True(Field<Button>(form, "fwUpgradeButton").Visible);
                 Assert.Equal(before, DetectorVersion());
             }
             finally

@@ -108,6 +108,46 @@ namespace SyroLin.Tests
         public MgcDetectorFixture() : base(6, "M4SC000123", "2.3", 0x3F) { }
     }
 
+    public class Sgc430DetectorFixture : DetectorFixture
+    {
+        public Sgc430DetectorFixture() : base(10, "SH4A000123", "2.3", 0x01) { }
+    }
+
+    /// <summary>
+    /// The 430 single-gas clip's logs take the multi-gas route; its one-line message heads the file.
+    /// The workbook does not know the product, so the logs stay in the .bin file.
+    /// </summary>
+    [Collection("Detector")]
+    public class Sgc430LogDownloadTests : IClassFixture<Sgc430DetectorFixture>
+    {
+        public Sgc430LogDownloadTests(Sgc430DetectorFixture detector)
+        {
+            Environment.SetEnvironmentVariable("IRCOM_PORT", detector.Port);
+        }
+
+        [Fact]
+        public void Sgc430LogsAreSaved()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "syrolin-430-" + Guid.NewGuid().ToString("N").Substring(0, 8))).FullName;
+            var form = LogDownloadTests.ShowForm(dir, 3);
+            try
+            {
+                Call(form, "DownloadButtonClick", form, EventArgs.Empty);
+                WaitFor(form);
+                WaitFor(form, "logParseBgWorker");
+                Assert.Equal("Excel conversion error", Field<Control>(form, "resultBar").Text);
+                var bin = Directory.GetFiles(dir).Single();
+                Assert.Matches(@"SH4A000123 \d{4}-\d\d-\d\d \d\d-\d\d-\d\d\.bin$", bin);
+                Assert.StartsWith("SH4A000123 ", File.ReadAllLines(bin)[2]);
+            }
+            finally
+            {
+                form.Dispose();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+
     public class SgcDetectorFixture : DetectorFixture
     {
         public SgcDetectorFixture() : base(0, "SH10000123", "2.3", 0x01) { }
