@@ -52,8 +52,7 @@ namespace IrCom
                 dfwHelpers = new List<IrDfwImageHelper>();
                 Valid = false;
                 byte[] num = new byte[256];
-                // Only 255 bytes are read, so the last table byte always stays zero.
-                b.Read(num, 0, 255);
+                b.Read(num, 0, 256);
                 // Valid is set on the header match alone, even if the table holds no entries.
                 if (Encoding.Default.GetString(num, 0, 3).StartsWith(StringsResources.DfwHeader))
                 {
@@ -75,8 +74,9 @@ namespace IrCom
                         // Byte 0 of an entry is the device id and bytes 4..7 the little-endian
                         // start offset in the file.
                         dfwImageHelper.StartAddress = BitConverter.ToUInt32(temp, 4);
-                        //Get imagesize
-                        Array.Copy(num, (i+1) * 8, temp, 0, 8);
+                        //Get imagesize; after the last table entry the image runs to the end of the file
+                        if ((i + 1) * 8 < num.Length) Array.Copy(num, (i+1) * 8, temp, 0, 8);
+                        else temp[0] = 255;
                         //Check if last firmware
                         dfwImageHelper.ImageSize = (temp[0] != 255)? BitConverter.ToUInt32(temp, 4) - dfwImageHelper.StartAddress : (uint)b.BaseStream.Length - dfwImageHelper.StartAddress;
                         //read firmware header

@@ -123,10 +123,10 @@ namespace IrCom
                     // or more overlap the next digit, so the float does not order every version.
                     FirmwareRevFloat = rawHeader[30] + rawHeader[31] / 10f + rawHeader[32] / 100f;
                     MinimumFirmwareRevFloat = rawHeader[33] + rawHeader[34] / 10f + rawHeader[35] / 100f;
-                    // The Unix epoch is converted to local time before the seconds are added, so
-                    // BuildTime is local time.
-                    BuildTime = new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
-                    BuildTime = BuildTime.AddSeconds(Convert.ToDouble(BitConverter.ToUInt32(rawHeader, 36)));
+                    // The seconds are added to the Unix epoch in UTC, then converted, so BuildTime is
+                    // local time with the build date's own offset.
+                    BuildTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                    BuildTime = BuildTime.AddSeconds(Convert.ToDouble(BitConverter.ToUInt32(rawHeader, 36))).ToLocalTime();
                     Valid = true;
                 }
                 else { //old firmware? F102R1_Actuator_V1.0.1_DeviceApp.ifw

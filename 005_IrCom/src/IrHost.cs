@@ -321,10 +321,10 @@ namespace IrCom
             
             if (requiredId != AnyClient)
             {
-                // Only a SingleGasClip request is checked, and a SingleGasClip430 is also accepted
-                // for it. Any other required id passes without a check.
-                if (Identity.Id != requiredId && requiredId == IdentifyResponse.Ids.SingleGasClip &&
-                    Identity.Id != IdentifyResponse.Ids.SingleGasClip430)
+                // Another device than the required one is refused, except that a SingleGasClip430
+                // is also accepted for a SingleGasClip request.
+                if (Identity.Id != requiredId && !(requiredId == IdentifyResponse.Ids.SingleGasClip &&
+                    Identity.Id == IdentifyResponse.Ids.SingleGasClip430))
                 {
                     TerminateConnection();
                     throw new IrException(AppSettings.BAD_COMM_DEV());
@@ -558,7 +558,12 @@ namespace IrCom
                 }
 
                 Buffer.BlockCopy(bytes, 0, data, bytesGot, packetSize);
-                curAddress += packetSize;
+                // The special stream/file addresses are fixed pointers and must not be
+                // incremented.
+                if (curAddress < 0xfffffd)
+                {
+                    curAddress += packetSize;
+                }
                 bytesGot += packetSize;
 
                 if (progress != null && progress(bytesGot * 100 / data.Length))
@@ -937,9 +942,10 @@ namespace IrCom
             int result = -1;
             if (Fopen(irSource, FileOpenCommand.OpenType.ReadOnly))
             {
-                FileStream dest = new FileStream(localDest, FileMode.Create);
-                result = (int) FRead(dest, FSize(), progress);
-                dest.Close();
+                using (FileStream dest = new FileStream(localDest, FileMode.Create))
+                {
+                    result = (int) FRead(dest, FSize(), progress);
+                }
             }
             return result;
 

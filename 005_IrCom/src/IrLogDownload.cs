@@ -98,14 +98,14 @@ namespace IrCom
             }
             // Earlier results are discarded; one array is added per log type, in LogTypes order.
             Logs = new List<byte[]>(LogTypes.Count);
+            // Whether the caller had the connection open, so that only one opened here is closed.
+            bool isConnected = _host.IsConnected;
             try
             {
                 _interrupt = false;
                 if (!_host.IsConnected)
                 {
                     Status = StringsResources.LblConnecting;
-                    // A connection opened here is not closed in finally while it is still
-                    // connected.
                     _host.EstablishConnection(id);
                 }
                 _progress = progress;
@@ -138,9 +138,9 @@ namespace IrCom
             }
             finally
             {
-                // The disconnect is attempted only when the host already reports no connection,
-                // and any exception from it is ignored.
-                if (!_host.IsConnected)
+                // A connection this method opened is closed, and any exception from it is
+                // ignored; the caller's stays open.
+                if (!isConnected)
                 {
                     try
                     {

@@ -36,7 +36,7 @@ namespace IrCom
                 return;
             }
 
-            // isConnected is captured here but never read.
+            // Whether the caller had the connection open, so that only one opened here is closed.
             bool isConnected = Host.IsConnected;
 
             try
@@ -79,9 +79,8 @@ namespace IrCom
             }
             finally
             {
-                // Because IsConnected expires 1500 ms after the last response, this tears down a
-                // connection that went quiet, even one the caller had open before.
-                if (!Host.IsConnected)
+                // A connection this method opened is torn down; the caller's stays open.
+                if (!isConnected)
                 {
                     try
                     {

@@ -105,9 +105,8 @@ namespace SyroLin.Tests
                 var before = DetectorVersion();
                 // an id SyroLin does not serve is refused before any connection
                 Assert.Equal("Invalid firmware image", Upgrade(form, Path.Combine(dir, "other.img"), Image(9, 99, 0)));
-                // the pump's image on the MGC is refused by the upload
-                Assert.Equal("Upgrade Error", Upgrade(form, Path.Combine(dir, "pump.img"), Image(7, 99, 0)));
-                // the single-gas clip's image is refused at the connection
+                // the pump's and the single-gas clip's images are refused at the connection
+                Assert.Equal(AppSettings.BAD_COMM_DEV(), Upgrade(form, Path.Combine(dir, "pump.img"), Image(7, 99, 0)));
                 Assert.Equal(AppSettings.BAD_COMM_DEV(), Upgrade(form, Path.Combine(dir, "sgc.img"), Image(0, 99, 0)));
                 // a bundle with no image for the MGC: the failure is shown and Upgrade is back
                 Assert.Equal("Sequence contains no matching element", Upgrade(form, Path.Combine(dir, "sgc.dfw"), Bundle(Image(0, 99, 0))));

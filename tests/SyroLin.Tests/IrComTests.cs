@@ -31,6 +31,10 @@ namespace SyroLin.Tests
             var err = new IrModeCommand();
             err.Parse(Frame(0xB7));
             Assert.True(err.Response.ResponseIsError());
+            // an empty reply is neither a NAK nor an error
+            var empty = new IrModeCommand().Response;
+            empty.Parse(new byte[0]);
+            Assert.False(empty.ResponseIsCorrupted() || empty.ResponseIsError());
 
             // A reply whose checksum fails, or that is too short to hold one, is dropped unparsed.
             foreach (var bad in new[] { new byte[] { 0xB5, 0x8E, 0x17 }, new byte[] { 0x8E, 0x16 } })
@@ -68,6 +72,17 @@ namespace SyroLin.Tests
             // LogParser picks the product by these names.
             Assert.Equal("Multi Gas Clip", IdentifyResponse.IdString(identity.Id));
             Assert.Equal("Multi Gas Clip Simple", IdentifyResponse.IdString(Ids.MultiGasClipSimple));
+        }
+
+        [Fact]
+        public void SensorStatusAlarmIgnoresTheSensorKindBits()
+        {
+            var mems = new SensorStatusCommand(0);
+            mems.Parse(Frame(0xFA, 0, 0, 0, 1, 0x40));
+            var status = (SensorStatusResponse)mems.Response;
+            Assert.True(status.IsMems);
+            Assert.False(status.IsInAlarm);
+            Assert.Equal(25.0f, status.CurrentSensorReading);
         }
 
         [Fact]

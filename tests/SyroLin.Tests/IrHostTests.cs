@@ -53,8 +53,11 @@ namespace SyroLin.Tests
                 Assert.Equal("2.3", host.Identity.FirmwareRevisionStr);
                 Assert.Equal((IdentifyResponse.SensorFlags)0x3F, host.Identity.SensorsPresent);
             });
-            var ex = Assert.Throws<IrException>(() => new IrHost().EstablishConnection(IdentifyResponse.Ids.SingleGasClip));
-            Assert.Equal(AppSettings.BAD_COMM_DEV(), ex.Message);
+            foreach (var other in new[] { IdentifyResponse.Ids.SingleGasClip, IdentifyResponse.Ids.MultiGasClipPump })
+            {
+                var ex = Assert.Throws<IrException>(() => new IrHost().EstablishConnection(other));
+                Assert.Equal(AppSettings.BAD_COMM_DEV(), ex.Message);
+            }
         }
 
         [Fact]
@@ -71,6 +74,7 @@ namespace SyroLin.Tests
                 new IrTransfer(host, new List<IrMem> { new IrMem(GasAddress[3], small), new IrMem(UnitAddress, large) }).Transfer(IrHost.AnyClient);
                 var read = new IrTransfer(host, new List<IrMem> { new IrMem(GasAddress[3], 200), new IrMem(UnitAddress, 1024) });
                 read.Transfer(IrHost.AnyClient);
+                Assert.False(host.IsConnected);     // the connection it opened is closed
                 Assert.Equal(small, read.Transfers[0].Bytes);
                 Assert.Equal(large, read.Transfers[1].Bytes);
             }
@@ -96,12 +100,10 @@ namespace SyroLin.Tests
         public void EachLogTypeDownloads()
         {
             var types = Enum.GetValues(typeof(LogType)).Cast<LogType>().ToList();
-            IrLogDownload download = null;
-            Connected(host =>
-            {
-                download = new IrLogDownload(host, types);
-                download.DownloadLogs(IrHost.AnyClient);
-            });
+            var host = new IrHost();
+            var download = new IrLogDownload(host, types);
+            download.DownloadLogs(IrHost.AnyClient);
+            Assert.False(host.IsConnected);         // the connection it opened is closed
             var logs = types.Zip(download.Logs, (t, l) => new { t, l }).ToDictionary(x => x.t, x => x.l);
             Assert.Equal(types.Count, download.Logs.Count);
             Assert.True(logs[LogType.EventLog].Length > 0 && logs[LogType.EventLog].Length % 18 == 0);
@@ -152,6 +154,7 @@ namespace SyroLin.Tests
             var host = new IrHost();
             try
             {
+                host.EstablishConnection(IrHost.AnyClient);
                 new IrTransfer(host, Enumerable.Range(0, 4).Select(g => new IrMem(GasAddress[g] + 10, BitConverter.GetBytes(span[g]))).ToList())
                     .Transfer(IrHost.AnyClient);
                 host.IrHostCommand(new SensorSelectCommand(15), 10, 100);
@@ -202,6 +205,9 @@ namespace SyroLin.Tests
                     Assert.Equal("notes.txt", host.FopenNext("*.txt"));
                     Assert.Equal("", host.FopenNext());
                     Assert.Equal(300, host.FCopyFromIr(back, "notes.txt"));
+                    // the file pointer is a fixed address: the last, shorter packet reads on from it
+                    Assert.True(host.Fopen("notes.txt", FileOpenCommand.OpenType.ReadOnly));
+                    Assert.Equal(data, host.GetDataFromClient(0xFFFFFE, 300));
                     Assert.True(host.FDiskExists());
                     Assert.True(host.FDelete("*.txt"));
                     // an ERR reply: nothing left to delete or open

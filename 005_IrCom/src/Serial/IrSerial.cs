@@ -108,6 +108,7 @@ namespace IrCom.Serial
             {
                 serial.DiscardInBuffer();
                 serial.DiscardOutBuffer();
+                queue = new ConcurrentQueue<byte[]>();
                 PortDiscardBuffer();
             }
         }
@@ -177,8 +178,9 @@ namespace IrCom.Serial
                     serial.DataBits = 8;
                     serial.StopBits = StopBits.One;
                     serial.Parity = Parity.None;
-                    // This handler is added again on every attempt and every reopen, so it can be
-                    // subscribed more than once.
+                    // The handler is removed before it is added, so every attempt and every reopen
+                    // leaves it subscribed once.
+                    serial.DataReceived -= SerialDataReceived;
                     serial.DataReceived += SerialDataReceived;
                     try
                     {
@@ -331,14 +333,17 @@ namespace IrCom.Serial
             var ports = new List<string>();
             // WMI query for Plug and Play devices in the Ports device class, which holds COM and
             // LPT ports.
-            var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity WHERE ClassGuid=\"{4d36e978-e325-11ce-bfc1-08002be10318}\"");
-            foreach (ManagementBaseObject mbo in searcher.Get())
+            using (var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity WHERE ClassGuid=\"{4d36e978-e325-11ce-bfc1-08002be10318}\""))
+            using (var found = searcher.Get())
             {
-                if (mbo != null && mbo["Caption"] != null)
+                foreach (ManagementBaseObject mbo in found)
                 {
-                    string caption = mbo["Caption"].ToString();
-                    if (!string.IsNullOrEmpty(caption) && caption.Contains("(COM"))
-                        ports.Add(caption);
+                    if (mbo != null && mbo["Caption"] != null)
+                    {
+                        string caption = mbo["Caption"].ToString();
+                        if (!string.IsNullOrEmpty(caption) && caption.Contains("(COM"))
+                            ports.Add(caption);
+                    }
                 }
             }
             try

@@ -27,13 +27,13 @@ namespace IrCom.Commands.Response
         public bool ResponseIsCorrupted()
         {
             // A NAK is recognised only as a lone byte. A longer reply that happens to start with
-            // 0xb6 counts as data.
-            return ResponseData?[0] == NAK && ActualResponseSize == 1;
+            // 0xb6 counts as data, and an empty one is neither.
+            return ActualResponseSize == 1 && ResponseData?[0] == NAK;
         }
 
         public bool ResponseIsError()
         {
-            return ResponseData?[0] == ERR && ActualResponseSize == 1;
+            return ActualResponseSize == 1 && ResponseData?[0] == ERR;
         }
 
         public virtual void Parse(byte[] response)

@@ -81,9 +81,10 @@ namespace IrCom.Commands.Response
         }
 
         /// <summary>
-        /// Bit 7 (Digital) does not count toward the alarm state.
+        /// Bits 6 (Mems) and 7 (Digital) tell the sensor's kind and do not count toward the alarm
+        /// state.
         /// </summary>
-        public bool IsInAlarm => (AlarmConditionUnparsed & 0x7f) != 0;
+        public bool IsInAlarm => (AlarmConditionUnparsed & 0x3f) != 0;
         public bool IsinTwaAlarm => AlarmConditionFlagIsSet(AlarmCondition.TwaAlarm);
         public bool IsinStelAlarm => AlarmConditionFlagIsSet(AlarmCondition.StelAlarm);
         public bool IsinLowAlarm => AlarmConditionFlagIsSet(AlarmCondition.LowAlarm);
