@@ -254,15 +254,15 @@ namespace LogParser
             status.OriginalExcelFilename = excelFilename;
             status.CreatedExcelFilename = excelFilename;
 
-            // A blank name becomes serial plus log time. If parsing failed before the header was
-            // read, HeaderBlock may be null here.
-            if (string.IsNullOrWhiteSpace(excelFilename))
-            {
-                excelFilename = $"{HeaderBlock.Serial}-{HeaderBlock.LogDateTime.ToString("yyMMdd HH-mm-ss")}";
-            }
-
             try
             {
+                // A blank name becomes serial plus log time. If parsing failed before the header
+                // was read, HeaderBlock is null and the failure is recorded in status below.
+                if (string.IsNullOrWhiteSpace(excelFilename))
+                {
+                    excelFilename = $"{HeaderBlock.Serial}-{HeaderBlock.LogDateTime.ToString("yyMMdd HH-mm-ss")}";
+                }
+
                 if (!excelFilename.EndsWith(EXTENSION_OFFICE_OPEN_XML))
                 {
                     excelFilename += EXTENSION_OFFICE_OPEN_XML;
@@ -397,9 +397,9 @@ namespace LogParser
                     }
                     status = ParseLogToExcel(logData, tempExcelName);
 
-                    // The original is swapped out only if it still exists. Otherwise the new
-                    // workbook stays under the _out name.
-                    if (File.Exists(excelFilename))
+                    // The original is swapped out only once the new workbook is built and the
+                    // original still exists. Otherwise the new workbook stays under the _out name.
+                    if (status.IsExcelWorkbookCreated && File.Exists(excelFilename))
                     {
                         File.Delete(excelFilename);
                         File.Move(tempExcelName, excelFilename);

@@ -7,6 +7,7 @@ using System.Threading;
 using ClosedXML.Excel;
 using LogParser.Domain;
 using LogParser.Domain.Mgc;
+using LogParser.Utilities;
 using Xunit;
 using Parser = LogParser.LogParser;
 
@@ -62,6 +63,8 @@ namespace SyroLin.Tests
             Assert.Equal(new[] { CalibrationPassFail.Pass, CalibrationPassFail.Pass, CalibrationPassFail.Fail, CalibrationPassFail.NotCalibrated },
                          record.LogSensorRecords.Select(s => s.CalibrationPassFail).ToArray());
             Assert.Equal(20.9, record.LogSensorRecords[2].Concentration, 3);
+            // a block at the very start of the data is found too
+            Assert.Equal(Hex("01 02"), LogBlockFind.ExtractBlock(Hex("FF 93 93 FF 5B 43 5D 20 01 02"), 'C'));
 
             var bump = parser.LogBlocks.OfType<BumpEventLogBlock>().Single().Records.Single();
             Assert.Equal(BumpType.ClipDock, bump.BumpType);
@@ -118,6 +121,12 @@ namespace SyroLin.Tests
                 Assert.Equal(LogBlockFind.ExtractBlock(log, 'E'), parser.ExtractBlock(xlsx, 'E', null));
                 Assert.Equal(LogBlockFind.ExtractBlock(log, 'E'), parser.ExtractBlock(bin, 'E'));
 
+                // A workbook that cannot be built leaves the original in place.
+                var blocked = Directory.CreateDirectory(Path.Combine(dir, "log_out.xlsx"));
+                Assert.False(parser.ReParseExcel(xlsx).IsExcelWorkbookCreated);
+                Assert.True(File.Exists(xlsx));
+                blocked.Delete();
+
                 // ReParseExcel rebuilds the workbook in place and writes the raw log beside it.
                 File.Delete(bin);
                 var again = parser.ReParseExcel(xlsx);
@@ -125,6 +134,9 @@ namespace SyroLin.Tests
                 Assert.Equal(xlsx, again.CreatedExcelFilename);
                 Assert.Equal(log, File.ReadAllBytes(bin));
                 Assert.Equal(log, parser.ExtractBlock(xlsx, '\0', null));
+
+                // No log and no file name: the failure is reported in the status.
+                Assert.NotNull(new Parser().ParseLogToExcel(new byte[0], "").UnexpectedException);
             }
             finally
             {
@@ -155,6 +167,16 @@ namespace SyroLin.Tests
 
             Assert.Equal(expected, status.Product);
             Assert.Equal(expected == Product.Unknown, status.UnexpectedException != null);
+        }
+
+        [Fact]
+        public void ReadingSentinelsAtThreeDecimalsAreToldApart()
+        {
+            // decoded as the data log does: the raw value divided by 10 per decimal
+            double Decoded(short raw) { double v = raw; for (int i = 0; i < 3; i++) v /= 10; return v; }
+            Assert.True(Decoded(-32768).IsNegativeOverload() && !Decoded(-32768).IsDisabled());
+            Assert.True(Decoded(-32767).IsDisabled() && !Decoded(-32767).IsWarmingUp());
+            Assert.False(Decoded(-32765).IsWarmingUp());
         }
 
         [Fact]

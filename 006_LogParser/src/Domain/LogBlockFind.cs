@@ -51,10 +51,9 @@ namespace LogParser.Domain
 
             var stopBlockHeader = new[] { (byte)255, (byte)147, (byte)147, (byte)255, Convert.ToByte('[') };
 
-            // A match at position 0 counts as not found, because the test below is greater than 0
-            // rather than 0 or more.
+            // A match at position 0, a block at the very start of the data, is found too.
             startIndex = bytes.IndexOfArray(logReaderBlockHeader, 0);
-            if (startIndex > 0)
+            if (startIndex >= 0)
             {
                 // The returned data starts after the 8-byte "[X] " header, so the header itself is
                 // excluded.

@@ -76,9 +76,8 @@ namespace LogParser.Interfaces
         /// <exception cref="RawDataInvalidLengthException">Raw data bytes is an invalid length.</exception>
         protected byte[] ExtractFieldBytes(byte[] rawData)
         {
-            // This needs one byte more than the field's end. A field at index 4 with length 2 ends
-            // at byte 6, but the check asks for at least 7 bytes.
-            var interimIndex = Index + FieldLength + ZERO_INDEX_OFFSET;
+            // Index is zero-based, so a field at index 4 with length 2 needs at least 6 bytes.
+            var interimIndex = Index + FieldLength;
 
             if (rawData.Length < interimIndex)
             {

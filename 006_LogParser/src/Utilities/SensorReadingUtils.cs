@@ -14,9 +14,9 @@ namespace LogParser.Utilities
 
 				/// <summary>
 				/// Tolerance for the double checks. Scaled sentinels such as -32.767 have no exact
-				/// binary form.
+				/// binary form; half the smallest step (0.001) keeps neighbouring values apart.
 				/// </summary>
-				public const double EPSILON = 0.001;
+				public const double EPSILON = 0.0005;
 
 				/// <summary>
 				/// Determines whether the specified reading represents a disabled reading.
