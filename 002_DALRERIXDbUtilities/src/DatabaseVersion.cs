@@ -60,6 +60,7 @@ namespace DALRERIX.DbUtilities
 				if (cmd.ExecuteScalar() == null)
 				{
 					msg = string.Format("A version entry for database schema {0} does not exist in the version table.   Please check your settings.  If your settings are correct, please contact the DALRERIX IT Department for assistance.", dbname);
+					conn.Close();
 					return ret;
 				}
 
@@ -74,18 +75,16 @@ namespace DALRERIX.DbUtilities
 				var dr = cmd.ExecuteReader();
 				dr.Read();
 
-				// Comparison is exact and case-sensitive; when ip was null the default address
-				// went into the connection string, yet this still compares the stored address with
-				// null.
-				ret = dr.GetString("DatabaseServerIP") == ip && dr.GetString("DatabaseName") == dbname &&
+				// Comparison is exact and case-sensitive; when ip was null the stored address is
+				// compared with the default address that went into the connection string.
+				ret = dr.GetString("DatabaseServerIP") == (ip ?? DbConstants.DALRERIX_PROD_SERVER_IP) && dr.GetString("DatabaseName") == dbname &&
 					dr.GetString("DalrerixDbCoreVersion") == dalrerixDB_CoreVersionInfo.FileVersion.Trim() &&
 					dr.GetString("DalrerixDbDataVersion") == dalrerixDB_DataVersionInfo.FileVersion.Trim();
 			}
 
 			catch (Exception)
 			{
-				// Closed here and again below because the early return for a missing entry skips
-				// both.
+				// Closed here and again below; the early return for a missing entry closes it itself.
 				if (conn.State.ToString() == "Open") conn.Close();
 
 				msg = "An exception occured reading version table.";
