@@ -15,7 +15,7 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace GemBox.Document
 {
-	public enum BuiltInDocumentProperty { Title, Subject }
+	public enum BuiltInDocumentProperty { Title, Author }
 
 	public class DocumentProperties
 	{
@@ -78,8 +78,8 @@ namespace GemBox.Document
 			DocumentProperties	=new DocumentProperties();
 			if(_package.PackageProperties.Title != null)
 				DocumentProperties.BuiltIn[BuiltInDocumentProperty.Title]		=_package.PackageProperties.Title;
-			if(_package.PackageProperties.Subject != null)
-				DocumentProperties.BuiltIn[BuiltInDocumentProperty.Subject]		=_package.PackageProperties.Subject;
+			if(_package.PackageProperties.Creator != null)
+				DocumentProperties.BuiltIn[BuiltInDocumentProperty.Author]		=_package.PackageProperties.Creator;
 			MailMerge		=new MailMerge(this);
 		}
 
@@ -97,7 +97,7 @@ namespace GemBox.Document
 		public void Save(string path, SaveOptions options)
 		{
 			var title		=DocumentProperties[BuiltInDocumentProperty.Title];
-			var subject		=DocumentProperties[BuiltInDocumentProperty.Subject];
+			var author		=DocumentProperties[BuiltInDocumentProperty.Author];
 			if(options.Format == SaveFormat.Docx)
 			{
 				_package.MainDocumentPart.Document.Save();
@@ -105,11 +105,11 @@ namespace GemBox.Document
 				using(var copy = _package.Clone(file))
 				{
 					copy.PackageProperties.Title		=title;
-					copy.PackageProperties.Subject		=subject;
+					copy.PackageProperties.Creator		=author;
 				}
 			}
 			else if(options.Format == SaveFormat.Pdf)
-				File.WriteAllBytes(path, SimplePdf.Write(TextLines(), title, subject));
+				File.WriteAllBytes(path, SimplePdf.Write(TextLines(), title, author));
 			else
 			{
 				var html		=new StringBuilder("<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>")
@@ -186,7 +186,7 @@ namespace GemBox.Document
 		const int LinesPerPage		=52;
 		const int CharsPerLine		=92;
 
-		internal static byte[] Write(IList<string> text, string title, string subject)
+		internal static byte[] Write(IList<string> text, string title, string author)
 		{
 			var lines		=new List<string>();
 			foreach(var line in text)
@@ -207,7 +207,7 @@ namespace GemBox.Document
 				"<< /Type /Catalog /Pages 2 0 R >>",
 				"<< /Type /Pages /Kids [" + string.Join(" ", Enumerable.Range(0, pages).Select(p => (5 + 2 * p) + " 0 R")) + "] /Count " + pages + " >>",
 				"<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
-				"<< /Title (" + Escape(title) + ") /Subject (" + Escape(subject) + ") /Producer (GemBox.Document stand-in) >>",
+				"<< /Title (" + Escape(title) + ") /Author (" + Escape(author) + ") /Producer (GemBox.Document stand-in) >>",
 			};
 			for(var p = 0; p < pages; ++p)
 			{

@@ -66,7 +66,7 @@ namespace SyroLin.Tests
                     Assert.Empty(body.Descendants<SimpleField>());
                     Assert.Equal("MERGEFIELD  PreppedBy", body.Descendants<FieldCode>().Single().Text.Trim());
                     Assert.Equal("Calibration Certificate MA1234", doc.PackageProperties.Title);
-                    Assert.Equal("J. Smith", doc.PackageProperties.Subject);
+                    Assert.Equal("J. Smith", doc.PackageProperties.Creator);
                 }
                 Assert.Equal(new[] { "PreppedBy" }, new MsWord(docx).MergeFields);
 
@@ -75,6 +75,33 @@ namespace SyroLin.Tests
                 Assert.Contains("(Customer: ACME \\(Ltd\\)) Tj", pdfText);
                 Assert.Contains("(Lot: 4711 end) Tj", pdfText);
                 Assert.EndsWith("%%EOF\n", pdfText);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void CustomMergesInsertEachValueOnce()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "dalrerix-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var path = Path.Combine(dir, "notes.docx");
+                using (var doc = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
+                    doc.AddMainDocumentPart().Document = new Document(new Body(
+                        new Paragraph(Text("A: "), new SimpleField(new Run(new Text("«html:A»"))) { Instruction = " MERGEFIELD html:A " }),
+                        new Paragraph(Text("B: "), new SimpleField(new Run(new Text("«html:B»"))) { Instruction = " MERGEFIELD html:B " })));
+                var word = new MsWord(path);
+                word.SetMergeFieldCustom("html:A", "<b>one</b>");
+                word.SetMergeFieldCustom("html:B", "<i>two</i>");
+                word.Save(path);
+
+                using (var doc = WordprocessingDocument.Open(path, false))
+                    Assert.Equal(new[] { "A: one", "B: two" }, doc.MainDocumentPart.Document.Body.Elements<Paragraph>()
+                        .Select(p => string.Concat(p.Descendants<Text>().Select(t => t.Text))).ToArray());
             }
             finally
             {

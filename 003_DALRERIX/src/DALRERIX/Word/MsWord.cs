@@ -73,7 +73,8 @@ namespace DALRERIX.Word
 		/// </summary>
 		public void SetMergeFieldCustom(string fieldName, object value)
 		{
-			Doc.MailMerge.FieldMerging +=
+			// The handler serves this merge only, so later calls do not run it again.
+			System.EventHandler<FieldMergingEventArgs> merging	=
 				( object sender, FieldMergingEventArgs e ) =>
 				{
 					if(!e.IsValueFound)
@@ -105,14 +106,15 @@ namespace DALRERIX.Word
 							e.Field.Parent.Content.Delete();
 					}
 				};
-			Doc.MailMerge.Execute(new[] { new KeyValuePair<string, object>(fieldName, value) });			
+			Doc.MailMerge.FieldMerging		+=merging;
+			Doc.MailMerge.Execute(new[] { new KeyValuePair<string, object>(fieldName, value) });
+			Doc.MailMerge.FieldMerging		-=merging;
 		}
 
 		public void SetProperties(string name, string author)
 		{
 			Doc.DocumentProperties.BuiltIn[ BuiltInDocumentProperty.Title ]		=name;
-			// Subject receives the author argument.
-			Doc.DocumentProperties.BuiltIn[ BuiltInDocumentProperty.Subject ]	=author;
+			Doc.DocumentProperties.BuiltIn[ BuiltInDocumentProperty.Author ]	=author;
 		}
 
 		public void Save(string fileName)
