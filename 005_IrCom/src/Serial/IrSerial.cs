@@ -137,7 +137,9 @@ namespace IrCom.Serial
 
         private void ClosePortIfItsOpen()
         {
-            if (PortIsOpen())
+            // A close still running on its thread is waited for too, so a quick reopen does not
+            // find the port open.
+            if (serial.IsOpen)
             {
                 ClosePort();
                 var timer = new Stopwatch();
